@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>
+/// 데이터 변환 => 확인용
+/// </summary>
+public class ChaConverter
+{
+    /// <summary>
+    /// Field names must match ChaTableData.Data so the runtime can read the JSON back.
+    /// </summary>
+    public class Data
+    {
+        public int INDEX;                   
+        public string KOREAN_NAME;          
+        public string ENGLISH_NAME;         
+        public string FILENAME;     
+        public string OPEN;
+        public string ROUTETYPE;
+
+        public double DUNK_END_TIME_1;      
+        public double DUNK_FX_TIME_1;       
+        public double DUNK_END_TIME_2;      
+        public double DUNK_FX_TIME_2; 
+        public double DUNK_END_TIME_3;      
+        public double DUNK_FX_TIME_3;
+    }
+
+    const string saveFileName = "Assets/BundleData/DataTable/Character.bytes";
+
+    List<Data> m_data = new List<Data>();
+
+    /// <summary>
+    /// Duplicate INDEX values pass here but stop the runtime load at the repeated row.
+    /// </summary>
+    public void SetData(Data data)
+    {
+        if (data.INDEX < 0)
+        {
+            Debug.Log("data.index < 0");
+            return;
+        }
+
+        m_data.Add(data);
+    }
+
+    public void Clear()
+    {
+        m_data.Clear();
+    }
+
+    public void Save()
+    {
+        string jsonData = JsonConvert.SerializeObject(m_data);
+
+        Debug.Log("save=" + jsonData.Length);
+
+        UtilFile.WriteStringToSaveFile(saveFileName, jsonData, true);
+    }
+}

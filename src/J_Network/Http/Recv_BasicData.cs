@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace J_Network.Http
+{
+    public class Recv_BasicData
+    {
+        public int header;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using LitJson;
+
+namespace J_Network.Http
+{
+    public class Send_Packet
+    {
+        public string area;
+        public Send_BasicData data;
+
+        public string GetJson()
+        {
+            string json = JsonMapper.ToJson(this);
+            return json;
+        }
+    }
+}
