@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Talmeria.Up; 
+using Camera = UnityEngine.Camera;
 
 public class ChaManager : Singleton<ChaManager> {
 

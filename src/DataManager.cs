@@ -117,7 +117,7 @@ public class DataManager : Singleton<DataManager> {
     private int coinAdd = 1;
     public int AddCoin { get { return coinAdd; } }
 
-    private GameMode mode = GameMode.Ready;
+    private GameMode mode = GameMode.None;
 
 	// Use this for initialization
 	void Start () {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Talmeria.Up;
+using Camera = UnityEngine.Camera;
 
 public class RayCastManager : Singleton<RayCastManager> {
 

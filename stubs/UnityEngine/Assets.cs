@@ -32,10 +32,8 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public void Apply() { }
-        public byte[] EncodeToPNG() { return new byte[0]; }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+        public void Apply(bool updateMipmaps) { }
     }
 
     public class Shader : Object

@@ -179,8 +179,10 @@ namespace UnityEngine
         {
             get
             {
-                Quaternion q = Normalized(this);
-                double qx = q.x, qy = q.y, qz = q.z, qw = q.w;
+                // Normalized in double: near gimbal lock a float-sized length error would show in the angles.
+                double n = Math.Sqrt((double)x * x + (double)y * y + (double)z * z + (double)w * w);
+                if (n < 1e-10) return Vector3.zero;
+                double qx = x / n, qy = y / n, qz = z / n, qw = w / n;
                 double m02 = 2 * (qx * qz + qw * qy);
                 double m22 = 1 - 2 * (qx * qx + qy * qy);
                 double m12 = 2 * (qy * qz - qw * qx);

@@ -150,3 +150,9 @@ namespace UnityEngine
         public AndroidJavaClass(string className) : base(className) { }
     }
 }
+
+namespace UnityEngine.UI
+{
+    /// <summary>BackgroundManager.cs imports UnityEngine.UI and uses nothing from it; this keeps the namespace.</summary>
+    public static class UINamespace { }
+}
