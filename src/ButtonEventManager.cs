@@ -602,6 +602,7 @@ public class ButtonEventManager : MonoBehaviour {
             Singleton<MenuUIManager>.Instance.BackgroundPlayBTActive(true);
             Singleton<MenuUIManager>.Instance.BackgroundOpenBTActive(false);
             Singleton<MenuUIManager>.Instance.BackgroundNew();
+            Singleton<MenuUIManager>.Instance.SetBackgroundCount();
         }
     }
 

@@ -58,6 +58,11 @@ namespace UnityEngine
             return null;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Engine.Objects().Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).ToArray();
+        }
+
         internal virtual Object ShallowCopy() { Object o = (Object)MemberwiseClone(); o.destroyed = false; return o; }
     }
 

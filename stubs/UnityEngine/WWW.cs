@@ -12,6 +12,7 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static HttpClient client;
+        static string clientProxy;
         readonly Task task;
         byte[] data = new byte[0];
         string failure;
@@ -25,8 +26,8 @@ namespace UnityEngine
         {
             get
             {
-                if (client == null)
-                    client = new HttpClient(new HttpClientHandler { Proxy = new WebProxy(Proxy), UseProxy = true }) { Timeout = TimeSpan.FromSeconds(30) };
+                if (client == null || clientProxy != Proxy)
+                    (client, clientProxy) = (new HttpClient(new HttpClientHandler { Proxy = new WebProxy(Proxy), UseProxy = true }) { Timeout = TimeSpan.FromSeconds(30) }, Proxy);
                 return client;
             }
         }
