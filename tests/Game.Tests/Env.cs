@@ -31,4 +31,37 @@ static class Env
     }
 
     public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
+
+    static string patch;
+
+    /// <summary>The patch that host build-patch makes, built once for the test run.</summary>
+    public static string Patch()
+    {
+        if (patch == null)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-patch-" + Guid.NewGuid().ToString("N"));
+            PatchBuilder.Build(dir);
+            patch = Path.Combine(dir, "patch");
+        }
+        return patch;
+    }
+
+    /// <summary>A fresh player holding the patched bundle (as a finished patch leaves it), in the Menu scene.</summary>
+    public static string Menu()
+    {
+        string source = Path.Combine(Patch(), PatchBuilder.BundleName);
+        string data = Start();
+        File.Copy(source, Path.Combine(Application.persistentDataPath, PatchBuilder.BundleName));
+        string[] record = File.ReadAllText(Path.Combine(Patch(), "version.html")).TrimEnd('\n').Split('|');
+        Talmeria.Up.Singleton<VersionData>.Instance.Load();
+        Talmeria.Up.Singleton<VersionData>.Instance.UpdateFile(record[0], record[1], int.Parse(record[2]));
+        Talmeria.Up.Singleton<VersionData>.Instance.Save();
+        Assert.True(Talmeria.Up.Singleton<AssetBundleManager>.Instance.LoadBundle());
+        Engine.LoadLevelNow("Menu");
+        Frames(3);
+        return data;
+    }
+
+    /// <summary>Plays host commands (tap, press, key, show...) as the host does.</summary>
+    public static void Do(params string[] commands) { foreach (string c in commands) Player.Command(c); }
 }
