@@ -2,8 +2,29 @@ using System.IO;
 using Talmeria.Up;
 using Xunit;
 
-public class TableLoaderTests
+public class TableTests
 {
+    [Fact]
+    public void ConvertedRowsLoadFromTheBundleIntoTheTables()
+    {
+        Env.Menu();
+        BallTableData balls = Singleton<BallTableData>.Instance;
+        Assert.Equal("ball_003", balls.GetData(2).FILENAME);
+        Assert.Equal(4, balls.OpenCount());
+        Assert.Equal(new float[] { 40, 30, 20, 10 }, balls.PROBABILITY);
+        Assert.Equal(new[] { "ball_003_and", "ball_004_and" }, balls.STORE_IDS);
+        Assert.Equal(new[] { "ball_001" }, Singleton<BackgroundTableData>.Instance.GetData(1).NEEDBALL);
+    }
+
+    [Fact]
+    public void RandomSwitchPicksByWeightAndNeverAZeroWeight()
+    {
+        int[] picks = new int[3];
+        for (int i = 0; i < 3000; i++) picks[Util.RandomSwitch(new float[] { 3, 0, 1 })]++;
+        Assert.Equal(0, picks[1]);
+        Assert.InRange(picks[0], 2000, 2500);
+    }
+
     [Fact]
     public void LoadTableReadsRowCountColumnCountAndOneEncryptedString()
     {
