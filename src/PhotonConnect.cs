@@ -15,7 +15,7 @@ public class PhotonConnect : Photon.MonoBehaviour
 	// Update is called once per frame
 	void Update () 
     {
-        if (PhotonNetwork.connectionState == ConnectionState.Disconnecting || PhotonNetwork.connectionState == ConnectionState.Disconnected && CanTryConnect)
+        if ((PhotonNetwork.connectionState == ConnectionState.Disconnecting || PhotonNetwork.connectionState == ConnectionState.Disconnected) && CanTryConnect)
         {
             if (TryConnectTime < RealTime.time)
             {
