@@ -59,6 +59,18 @@ public static class Player
                 GameObject target = Find(Rest(line, 1));
                 if (target != null) { target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); Frames(1); }
                 break;
+            case "swipe":
+                // NGUI's press, drag and release on an object: swipe PATH DX DY
+                string heldPath = Rest(line, 1);
+                GameObject held = Find(heldPath.Substring(0, heldPath.LastIndexOf(' ', heldPath.LastIndexOf(' ') - 1)).TrimEnd());
+                if (held != null)
+                {
+                    held.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    held.SendMessage("OnDrag", new Vector2(float.Parse(w[^2], inv), float.Parse(w[^1], inv)), SendMessageOptions.DontRequireReceiver);
+                    held.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                    Frames(1);
+                }
+                break;
             case "press": Input.SetMouse(true, float.Parse(w[1], inv), float.Parse(w[2], inv)); Frames(1); break;
             case "drag": Input.SetMouse(true, float.Parse(w[1], inv), float.Parse(w[2], inv)); Frames(1); break;
             case "release": Input.SetMouse(false, float.Parse(w[1], inv), float.Parse(w[2], inv)); Frames(1); break;

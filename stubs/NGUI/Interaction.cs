@@ -64,8 +64,22 @@ public class UIScrollView : MonoBehaviour
     public float momentumAmount = 35f;
 }
 
-/// <summary>Lets dragging an item drag its scroll view; nothing to do here.</summary>
-public class UIDragScrollView : MonoBehaviour { }
+/// <summary>Dragging an item drags its list; letting go recentres the list's UICenterOnChild (NGUI's press and drag
+/// messages, a pixel a unit).</summary>
+public class UIDragScrollView : MonoBehaviour
+{
+    void OnDrag(Vector2 delta)
+    {
+        UICenterOnChild center = transform.parent != null ? transform.parent.GetComponent<UICenterOnChild>() : null;
+        if (center != null) center.moved += new Vector3(delta.x, delta.y, 0f);
+    }
+
+    void OnPress(bool pressed)
+    {
+        UICenterOnChild center = transform.parent != null ? transform.parent.GetComponent<UICenterOnChild>() : null;
+        if (!pressed && center != null) center.Recenter();
+    }
+}
 
 public class UICenterOnChild : MonoBehaviour
 {
@@ -73,24 +87,29 @@ public class UICenterOnChild : MonoBehaviour
 
     public OnCenterCallback onCenter;
     GameObject mCenteredObject;
+    internal Vector3 moved; // how far a drag has moved the children since the last centring
 
     public GameObject centeredObject { get { return mCenteredObject; } }
 
     /// <summary>Centres on target (null for none) and reports it to onCenter.</summary>
     public void CenterOn(Transform target)
     {
+        moved = Vector3.zero;
         mCenteredObject = target != null ? target.gameObject : null;
         if (onCenter != null) onCenter(mCenteredObject);
     }
 
-    /// <summary>Keeps the centred child if it is still a child here, else centres the first active child.</summary>
+    /// <summary>Centres the active child nearest the centre: the centred child (else the origin) less what a drag moved
+    /// along the list's scroll axis.</summary>
     public void Recenter()
     {
+        Vector3 at = mCenteredObject != null && mCenteredObject.transform.parent == transform ? mCenteredObject.transform.localPosition : Vector3.zero;
+        UIScrollView sv = transform.parent != null ? transform.parent.GetComponent<UIScrollView>() : null;
+        if (sv != null && sv.movement == UIScrollView.Movement.Horizontal) at.x -= moved.x; else if (sv != null) at.y -= moved.y;
         Transform pick = null;
-        if (mCenteredObject != null && mCenteredObject.transform.parent == transform) pick = mCenteredObject.transform;
-        else
-            foreach (Transform child in transform)
-                if (child.gameObject.activeSelf) { pick = child; break; }
+        foreach (Transform child in transform)
+            if (child.gameObject.activeSelf && (pick == null || Vector3.Distance(child.localPosition, at) < Vector3.Distance(pick.localPosition, at)))
+                pick = child;
         CenterOn(pick);
     }
 }
