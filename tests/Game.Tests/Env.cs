@@ -17,9 +17,10 @@ static class Env
         return dir;
     }
 
-    public static string Start()
+    /// <summary>A fresh player; given a data folder, one started again on the files left there.</summary>
+    public static string Start(string data = null)
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(data, "persistent"));
         Engine.Reset();
         Engine.AssetsPath = Path.Combine(Root, "Assets");
@@ -46,16 +47,20 @@ static class Env
         return patch;
     }
 
-    /// <summary>A fresh player holding the patched bundle (as a finished patch leaves it), in the Menu scene.</summary>
-    public static string Menu()
+    /// <summary>A fresh player holding the patched bundle (as a finished patch leaves it), in the Menu scene; given the
+    /// data folder of an earlier one, that player started again (the app relaunched).</summary>
+    public static string Menu(string again = null)
     {
-        string source = Path.Combine(Patch(), PatchBuilder.BundleName);
-        string data = Start();
-        File.Copy(source, Path.Combine(Application.persistentDataPath, PatchBuilder.BundleName));
-        string[] record = File.ReadAllText(Path.Combine(Patch(), "version.html")).TrimEnd('\n').Split('|');
+        string built = Patch();
+        string data = Start(again);
         Talmeria.Up.Singleton<VersionData>.Instance.Load();
-        Talmeria.Up.Singleton<VersionData>.Instance.UpdateFile(record[0], record[1], int.Parse(record[2]));
-        Talmeria.Up.Singleton<VersionData>.Instance.Save();
+        if (again == null)
+        {
+            File.Copy(Path.Combine(built, PatchBuilder.BundleName), Path.Combine(Application.persistentDataPath, PatchBuilder.BundleName));
+            string[] record = File.ReadAllText(Path.Combine(built, "version.html")).TrimEnd('\n').Split('|');
+            Talmeria.Up.Singleton<VersionData>.Instance.UpdateFile(record[0], record[1], int.Parse(record[2]));
+            Talmeria.Up.Singleton<VersionData>.Instance.Save();
+        }
         Assert.True(Talmeria.Up.Singleton<AssetBundleManager>.Instance.LoadBundle());
         Engine.LoadLevelNow("Menu");
         Frames(3);
