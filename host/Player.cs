@@ -76,9 +76,14 @@ public static class Player
             case "release": Input.SetMouse(false, float.Parse(w[1], inv), float.Parse(w[2], inv)); Frames(1); break;
             case "key": Input.TapKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(2); break;
             case "type":
-                string[] pt = Rest(line, 1).Split(' ', 2);
-                UILabel label = Find(pt[0])?.GetComponent<UILabel>();
-                if (label != null) label.text = pt.Length > 1 ? pt[1] : "";
+                // the path is the longest run of words that names an active object; the rest is the text
+                for (int k = w.Length; k > 1; k--)
+                {
+                    GameObject field = GameObject.Find(string.Join(" ", w, 1, k - 1));
+                    if (field == null) continue;
+                    field.GetComponent<UILabel>().text = string.Join(" ", w, k, w.Length - k);
+                    break;
+                }
                 break;
             case "hit":
                 GameObject ball = w[1] == "ball" ? FlyingBall() : Find(w[1]);

@@ -20,10 +20,10 @@ namespace GooglePlayGames
 
         PlayGamesPlatform() { user = new PlayGamesLocalUser(); }
 
-        /// <summary>Makes this platform Social.Active.</summary>
+        /// <summary>Makes a platform (signed out, nothing kept) Social.Active, as on a fresh launch.</summary>
         public static PlayGamesPlatform Activate()
         {
-            if (Instance == null) Instance = new PlayGamesPlatform();
+            Instance = new PlayGamesPlatform();
             Social.Active = Instance;
             return Instance;
         }

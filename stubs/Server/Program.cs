@@ -61,9 +61,13 @@ app.Run(async context =>
                 break;
             case 3: // setnickname
             {
+                // as the client reads the answer: 1 a name another user holds ("pick another"),
+                // 2 this user already has a name (the client takes it), 0 stored
                 string user = Str("strUserID"), nick = Str("strNickname");
-                if (nickByUser.Any(kv => kv.Value == nick && kv.Key != user))
-                    data = new { header, db_result = 2, nickName = nick };
+                if (nickByUser.TryGetValue(user, out var own))
+                    data = new { header, db_result = 2, nickName = own };
+                else if (nickByUser.ContainsValue(nick))
+                    data = new { header, db_result = 1, nickName = nick };
                 else
                 {
                     nickByUser[user] = nick;

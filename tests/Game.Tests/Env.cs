@@ -23,6 +23,8 @@ static class Env
         data = data ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(data, "persistent"));
         Engine.Reset();
+        PhotonNetwork.ResetForTests();
+        Prime31.GoogleIAB.ClearForTest();
         Engine.AssetsPath = Path.Combine(Root, "Assets");
         Application.dataPath = data + "/Assets";
         Application.persistentDataPath = data + "/persistent";

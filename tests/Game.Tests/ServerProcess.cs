@@ -12,12 +12,13 @@ sealed class ServerProcess : IDisposable
 {
     readonly Process process;
     readonly List<string> log = new List<string>();
+    readonly int port;
 
     public ServerProcess(string patchDir)
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
         string dll = Path.Combine(Env.Root, "stubs", "Server", "bin", config, "net10.0", "Server.dll");
@@ -26,6 +27,13 @@ sealed class ServerProcess : IDisposable
         process.BeginOutputReadLine();
         for (int i = 0; i < 100 && !Log().Exists(l => l.StartsWith("server listening")); i++) Thread.Sleep(100);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+    }
+
+    /// <summary>A backend packet sent straight to the server, as another device would send it.</summary>
+    public string Post(string json)
+    {
+        using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+            return client.PostAsync("http://127.0.0.1:" + port + "/", new System.Net.Http.StringContent(json)).Result.Content.ReadAsStringAsync().Result;
     }
 
     public List<string> Log() { lock (log) return new List<string>(log); }
