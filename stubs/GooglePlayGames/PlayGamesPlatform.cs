@@ -17,6 +17,8 @@ namespace GooglePlayGames
         readonly Dictionary<string, double> achievementProgress = new Dictionary<string, double>();
         readonly Dictionary<string, int> achievementSteps = new Dictionary<string, int>();
         readonly Dictionary<string, long> bestScores = new Dictionary<string, long>();
+        /// <summary>Every achievement report received while signed in, in order.</summary>
+        public readonly List<string> Reported = new List<string>();
 
         PlayGamesPlatform() { user = new PlayGamesLocalUser(); }
 
@@ -39,6 +41,7 @@ namespace GooglePlayGames
         {
             if (user.authenticated)
             {
+                Reported.Add(achievementID);
                 achievementProgress.TryGetValue(achievementID, out double old);
                 achievementProgress[achievementID] = Math.Max(old, progress);
             }

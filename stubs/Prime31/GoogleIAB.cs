@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Google In-App Billing plug-in (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo;
 // a plain stand-in written from the game's callers). It answers unpaid: a purchase fails with a billing error and
-// the inventory holds no purchases, unless a test's own call has marked a product paid. Events are raised at once.
+// the inventory holds no purchases, unless a test's own call has marked a product paid: then the purchase succeeds
+// and the store owns it. Events are raised at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,13 +13,18 @@ namespace Prime31
         /// <summary>Google's BILLING_UNAVAILABLE response; IAPManager shows it as a plain error (not -1005 cancel, not 7 owned).</summary>
         public const int BillingUnavailable = 3;
 
-        static readonly HashSet<string> paid = new HashSet<string>();
+        /// <summary>Google's ITEM_ALREADY_OWNED response.</summary>
+        public const int AlreadyOwned = 7;
+
+        static readonly HashSet<string> paid = new HashSet<string>(), owned = new HashSet<string>();
 
         public static void init(string publicKey) { Debug.Log("GoogleIAB.init"); }
 
         public static void purchaseProduct(string sku)
         {
-            if (paid.Contains(sku))
+            if (owned.Contains(sku))
+                GoogleIABManager.RaisePurchaseFailed("Item already owned", AlreadyOwned);
+            else if (paid.Contains(sku) && owned.Add(sku))
                 GoogleIABManager.RaisePurchaseSucceeded(new GooglePurchase { productId = sku });
             else
                 GoogleIABManager.RaisePurchaseFailed("Purchase failed: billing unavailable", BillingUnavailable);
@@ -31,16 +37,17 @@ namespace Prime31
             foreach (string sku in skus)
             {
                 skuInfos.Add(new GoogleSkuInfo { productId = sku });
-                if (paid.Contains(sku)) purchases.Add(new GooglePurchase { productId = sku });
+                if (owned.Contains(sku)) purchases.Add(new GooglePurchase { productId = sku });
             }
             GoogleIABManager.RaiseQueryInventorySucceeded(purchases, skuInfos);
         }
 
-        /// <summary>Test-only: from now on purchaseProduct(productId) succeeds and queryInventory lists it.</summary>
+        /// <summary>Test-only: the next purchaseProduct(productId) is paid; the store then owns it (queryInventory lists
+        /// it, a purchase again answers already owned).</summary>
         public static void MarkPaidForTest(string productId) { paid.Add(productId); }
 
         /// <summary>Test-only: forgets every product marked paid.</summary>
-        public static void ClearForTest() { paid.Clear(); }
+        public static void ClearForTest() { paid.Clear(); owned.Clear(); }
     }
 
     public static class GoogleIABManager

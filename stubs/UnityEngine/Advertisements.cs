@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Advertisements (Unity Ads; engine stand-in written from the callers the game's
-// UnityAdsManager needs). A rewarded video is always ready; Show plays it at once and reports Finished.
+// UnityAdsManager needs). A rewarded video is ready (unless a test says not); Show plays it at once and reports Finished.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,7 +14,9 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static bool isSupported { get { return true; } }
-        public static bool IsReady(string placementId) { return isSupported; }
+        /// <summary>Whether a video is ready; a test may set it false (no ad to show).</summary>
+        public static bool ready = true;
+        public static bool IsReady(string placementId) { return ready; }
 
         public static void Show(string placementId, ShowOptions options)
         {

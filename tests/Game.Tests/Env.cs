@@ -25,6 +25,11 @@ static class Env
         Engine.Reset();
         PhotonNetwork.ResetForTests();
         Prime31.GoogleIAB.ClearForTest();
+        UnityEngine.Advertisements.Advertisement.ready = true;
+        // a fresh launch: the plug-ins' static events lose the managers of earlier ones
+        foreach (Type t in new[] { typeof(SupersonicEvents), typeof(Prime31.GoogleIABManager) })
+            foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
         Engine.AssetsPath = Path.Combine(Root, "Assets");
         Application.dataPath = data + "/Assets";
         Application.persistentDataPath = data + "/persistent";
