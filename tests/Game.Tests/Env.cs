@@ -1,6 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using Talmeria.Up;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -27,6 +31,8 @@ static class Env
         Application.persistentDataPath = data + "/persistent";
         Application.temporaryCachePath = data + "/cache";
         SystemInfo.deviceUniqueIdentifier = "test-device";
+        // A fresh player's account: nothing reported to the Google Play stand-in yet (it lives for the process).
+        typeof(GooglePlayGames.PlayGamesPlatform).GetProperty("Instance").SetValue(null, null);
         return data;
     }
 
@@ -64,4 +70,71 @@ static class Env
 
     /// <summary>Plays host commands (tap, press, key, show...) as the host does.</summary>
     public static void Do(params string[] commands) { foreach (string c in commands) Player.Command(c); }
+
+    // ---- the Game scene
+
+    /// <summary>A fresh player who has started a round from the Menu's button; the Game scene is built.</summary>
+    public static void Game(string button)
+    {
+        Menu();
+        Do("tap UI Root_Menu/Panel_Menu/" + button);
+        Frames(3);
+        Assert.Equal("Game", Application.loadedLevelName);
+    }
+
+    public static string Label(string path) { return GameObject.Find(path)?.GetComponent<UILabel>()?.text; }
+    public static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+    static Ball Flying() { return Object.FindObjectsOfType<Ball>().FirstOrDefault(b => b.state_ == BallState.Shoot); }
+
+    /// <summary>Waits for the dribble (and for the last ball to come back), presses, waits for the ball in the
+    /// hand, drags dx toward the rim as the screen shows it and dy up, releases: the flying ball.</summary>
+    public static Ball Shoot(float dx, float dy)
+    {
+        for (int i = 0; i < 300 && (Flying() != null || !Singleton<ChaManager>.Instance.IsDribble()); i++) Frames(1);
+        Do("press 640 200");
+        for (int i = 0; i < 10 && !Singleton<InputManager>.Instance.CanShot; i++) Frames(1);
+        Vector3 hand = Singleton<ChaManager>.Instance.GetBallPos(), rim = Singleton<BackgroundManager>.Instance.rimnetObj.transform.position;
+        rim.y = hand.y;
+        float sign = UnityEngine.Camera.main.WorldToScreenPoint(rim).x > UnityEngine.Camera.main.WorldToScreenPoint(hand).x ? 1f : -1f;
+        string to = (640 + sign * dx).ToString(CultureInfo.InvariantCulture) + " " + (200 + dy).ToString(CultureInfo.InvariantCulture);
+        Do("drag " + to, "release " + to);
+        return Flying();
+    }
+
+    /// <summary>Runs frames until the ball starts to fall: its highest point.</summary>
+    public static Vector3 Peak(Ball ball)
+    {
+        Vector3 top = ball.transform.position;
+        for (int i = 0; i < 150 && ball.transform.position.y >= top.y; i++) { top = ball.transform.position; Frames(1); }
+        return top;
+    }
+
+    /// <summary>A shot that reaches over the rim, the contacts given in order near its top, then the frames
+    /// until it falls below the judging height.</summary>
+    public static void Score(params string[] contacts)
+    {
+        Ball ball = Shoot(100, 160);
+        Peak(ball);
+        foreach (string c in contacts) Do("hit ball " + c);
+        for (int i = 0; i < 90 && ball.transform.position.y >= 200f; i++) Frames(1);
+        Frames(1);
+    }
+
+    /// <summary>A shot that touches nothing: judged a miss when it comes back after 5 s.</summary>
+    public static void AirBall()
+    {
+        Ball ball = Shoot(40, 40);
+        for (int i = 0; i < 200 && ball.state_ == BallState.Shoot; i++) Frames(1);
+    }
+
+    /// <summary>What the game prints while the action runs (the stand-in boards print what they keep).</summary>
+    public static string Printed(Action action)
+    {
+        TextWriter was = Console.Out;
+        StringWriter sw = new StringWriter();
+        Console.SetOut(sw);
+        try { action(); } finally { Console.SetOut(was); }
+        return sw.ToString();
+    }
 }
