@@ -31,8 +31,6 @@ static class Env
         Application.persistentDataPath = data + "/persistent";
         Application.temporaryCachePath = data + "/cache";
         SystemInfo.deviceUniqueIdentifier = "test-device";
-        // A fresh player's account: nothing reported to the Google Play stand-in yet (it lives for the process).
-        typeof(GooglePlayGames.PlayGamesPlatform).GetProperty("Instance").SetValue(null, null);
         return data;
     }
 
@@ -126,15 +124,5 @@ static class Env
     {
         Ball ball = Shoot(40, 40);
         for (int i = 0; i < 200 && ball.state_ == BallState.Shoot; i++) Frames(1);
-    }
-
-    /// <summary>What the game prints while the action runs (the stand-in boards print what they keep).</summary>
-    public static string Printed(Action action)
-    {
-        TextWriter was = Console.Out;
-        StringWriter sw = new StringWriter();
-        Console.SetOut(sw);
-        try { action(); } finally { Console.SetOut(was); }
-        return sw.ToString();
     }
 }
