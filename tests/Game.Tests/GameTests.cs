@@ -44,4 +44,43 @@ public class GameTests
     }
 
     static float Flat(Vector3 v) { v.y = 0f; return v.magnitude; }
+
+    [Fact]
+    public void CoinsPayAndSevenLettersMakeTheNextTouchADunk()
+    {
+        Env.Game("BT_ChallengeMode");
+        const string Gauge = "UI Root_Game/ChallengePanel(Clone)/Dunkgage/";
+        int coins = 0;
+        for (int shot = 0; shot < 30 && !Singleton<DataManager>.Instance.IsDunkActive(); shot++)
+        {
+            Ball ball = Env.Shoot(100, 160);
+            Env.Peak(ball);
+            foreach (GameObject item in GameObject.FindGameObjectsWithTag("Coin").Concat(GameObject.FindGameObjectsWithTag("Collection")))
+            {
+                Env.Do("hit ball " + item.name);
+                if (!item.CompareTag("Coin")) continue;
+                coins += Singleton<FileGameData>.Instance.coinIncreaseBuff ? 2 : 1;
+                Assert.Equal(coins.ToString(), Env.Label(Main + "Coin/Label"));
+                Singleton<FileGameData>.Instance.coinIncreaseBuffTime = System.DateTime.Now.AddMinutes(5);
+                Singleton<FileGameData>.Instance.coinIncreaseBuff = true;
+            }
+            Env.Do("hit ball GoalCheck1", "hit ball GoalCheck2");
+            for (int i = 0; i < 150 && ball.transform.position.y >= 200f; i++) Env.Frames(1);
+            Env.Frames(60);
+            Assert.Equal(7 - Singleton<DataManager>.Instance.RemainCollection().Count, Enumerable.Range(1, 7).Count(i => Env.Shown(Gauge + i)));
+        }
+        Assert.True(coins >= 3, "a coin before and after the buff");
+        Assert.True(Enumerable.Range(1, 7).All(i => Env.Shown(Gauge + i)));
+
+        int score = Singleton<DataManager>.Instance.GetGoalPoint();
+        Env.Do("press 640 200", "release 640 200");
+        Env.Frames(30);
+        Assert.True(Env.Shown("UI Root_Game/DunkTextFx"));
+        Assert.Equal(coins, Singleton<FileGameData>.Instance.coin);
+        Env.Frames(30);
+        Assert.Equal(coins + 20, Singleton<FileGameData>.Instance.coin);
+        Assert.Equal((score + 2).ToString(), Env.Label(Main + "ScoreLabel"));
+        Assert.False(Env.Shown(Gauge + 1));
+        Assert.True(Singleton<ChaManager>.Instance.IsDribble());
+    }
 }
