@@ -83,4 +83,32 @@ public class GameTests
         Assert.False(Env.Shown(Gauge + 1));
         Assert.True(Singleton<ChaManager>.Instance.IsDribble());
     }
+
+    [Fact]
+    public void AWindAfterTheThirdTimeAttackShotChangesTheNextReachAndShowsItsArrows()
+    {
+        Env.Game("BT_TimeAttackMode");
+        Wind wind = Singleton<WindManager>.Instance.GetWindInfo();
+        int shots = 0;
+        for (; shots < 20 && wind.step == 0; shots++)
+        {
+            Ball ball = Env.Shoot(100, 160);
+            Assert.Equal(400f, Reach(ball), 1);
+            Env.Peak(ball);
+            Env.Do("hit ball GoalCheck1", "hit ball GoalCheck2");
+            Env.Frames(60);
+        }
+        Assert.True(shots >= 3);
+        Transform arrows = GameObject.Find(Main + "WindBackSprite").transform;
+        for (int i = 1; i <= 3; i++)
+        {
+            Assert.Equal(i <= wind.step, arrows.Find("Wind" + i + "_On").gameObject.activeSelf);
+            Assert.Equal(i > wind.step, arrows.Find("Wind" + i + "_Off").gameObject.activeSelf);
+            Assert.Equal(wind.bFront ? 1f : -1f, arrows.Find("Wind" + i + "_Off").up.y, 3);
+        }
+        Assert.Equal(100f * wind.step, wind.windPower);
+        Assert.Equal(wind.bFront ? 400f - wind.windPower : 400f + wind.windPower, Reach(Env.Shoot(100, 160)), 1);
+    }
+
+    static float Reach(Ball ball) { return Flat(ball.shootSpline.cvs[2] - ball.shootSpline.cvs[0]); }
 }
