@@ -111,4 +111,27 @@ public class GameTests
     }
 
     static float Reach(Ball ball) { return Flat(ball.shootSpline.cvs[2] - ball.shootSpline.cvs[0]); }
+
+    [Fact]
+    public void AChallengeMissEndsTheRoundWithItsPanelThenReplayAndMenu()
+    {
+        Env.Game("BT_ChallengeMode");
+        const string End = "UI Root_Game/ChallengeEndPanel(Clone)/";
+        Env.Score("GoalCheck1", "GoalCheck2");
+        Assert.False(Env.Shown(End));
+        Env.AirBall();
+        Assert.Equal("1", Env.Label(End + "Score/ScoreText"));
+        Assert.Equal("1", Env.Label(End + "Score/BestText"));
+
+        Env.Do("tap " + End + "BT_Retry");
+        Assert.False(Env.Shown(End));
+        Assert.Equal("0", Env.Label(Main + "ScoreLabel"));
+        Env.AirBall();
+        Assert.Equal("0", Env.Label(End + "Score/ScoreText"));
+        Assert.Equal("1", Env.Label(End + "Score/BestText"));
+
+        Env.Do("tap " + End + "BT_Menu");
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.True(Env.Shown("UI Root_Menu/Panel_Menu/BT_ChallengeMode"));
+    }
 }
