@@ -134,4 +134,39 @@ public class GameTests
         Assert.Equal("Menu", Application.loadedLevelName);
         Assert.True(Env.Shown("UI Root_Menu/Panel_Menu/BT_ChallengeMode"));
     }
+
+    [Fact]
+    public void TimeAttackRunsSixtySecondsFromTheFirstTouchToItsLastShot()
+    {
+        Env.Game("BT_TimeAttackMode");
+        DataManager.TimeAttackData data = Singleton<DataManager>.Instance.timeAttackData;
+        Env.Frames(90);
+        Assert.Equal("60", Env.Label(Main + "Time/Label"));
+        Assert.Equal(TimeAttackState.Ready, data.state);
+
+        float firstTouch = Time.time;
+        int[] scores = { 1, 2, 3, 8 };
+        foreach (int score in scores)
+        {
+            Env.Score("GoalCheck1", "GoalCheck2");
+            Assert.Equal(score, Singleton<DataManager>.Instance.GetGoalPoint());
+        }
+        Assert.Equal("4", Env.Label(Main + "CleanShotCount/Label"));
+        Assert.True(Singleton<DataManager>.Instance.IsFeverMode());
+        Assert.True(Env.Shown("ballstand_01/Fever_Fx"));
+
+        for (int i = 0; i < 3000 && data.state == TimeAttackState.Play; i++) Env.Frames(1);
+        Assert.Equal(TimeAttackState.LastShot, data.state);
+        Assert.Equal("0", Env.Label(Main + "Time/Label"));
+        Assert.False(data.CanCountDownSound5 || data.CanCountDownSound4 || data.CanCountDownSound3 || data.CanCountDownSound2 || data.CanCountDownSound1);
+        Assert.True(Time.time > firstTouch + 60 + 3 + 3 + 3 + 5 - 0.5f);
+
+        Env.Score("Ring", "GoalCheck1", "GoalCheck2");
+        Assert.True(Env.Shown(Main + "LastShot"));
+        Assert.Equal(TimeAttackState.End, data.state);
+        Assert.Equal("9", Env.Label("UI Root_Game/Panel_TimeAttackEnd/Score/ScoreText"));
+        Assert.Equal("9", Env.Label("UI Root_Game/Panel_TimeAttackEnd/Score/BestText"));
+        Singleton<FileGameData>.Instance.Load();
+        Assert.Equal(9, Singleton<FileGameData>.Instance.timeAttackBestScore);
+    }
 }
