@@ -169,4 +169,33 @@ public class GameTests
         Singleton<FileGameData>.Instance.Load();
         Assert.Equal(9, Singleton<FileGameData>.Instance.timeAttackBestScore);
     }
+
+    [Fact]
+    public void PauseResumesAfterATwoSecondCountdownAndTheBackKeyPausesOrLeavesAnEndPanel()
+    {
+        Env.Game("BT_ChallengeMode");
+        const string Count = "UI Root_Game/Panel_PauseCountDown/Label";
+        foreach (string[] pauseResume in new[] { new[] { "tap " + Main + "BT_Pause", "tap UI Root_Game/Panel_Pause/BT_PauseResume" }, new[] { "key Escape", "key Escape" } })
+        {
+            Env.Do(pauseResume[0]);
+            Assert.True(Env.Shown("UI Root_Game/Panel_Pause"));
+            float paused = Time.time;
+            Env.Frames(60);
+            Assert.Equal(paused, Time.time);
+            Env.Do(pauseResume[1]);
+            Assert.False(Env.Shown("UI Root_Game/Panel_Pause"));
+            Assert.Equal("2", Env.Label(Count));
+            Env.Frames(30);
+            Assert.Equal("1", Env.Label(Count));
+            Assert.Equal(0f, Time.timeScale);
+            Env.Frames(30);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(Env.Shown(Count));
+        }
+
+        Env.AirBall();
+        Assert.True(Env.Shown("UI Root_Game/ChallengeEndPanel(Clone)"));
+        Env.Do("key Escape");
+        Assert.Equal("Menu", Application.loadedLevelName);
+    }
 }
