@@ -198,4 +198,37 @@ public class GameTests
         Env.Do("key Escape");
         Assert.Equal("Menu", Application.loadedLevelName);
     }
+
+    [Fact]
+    public void SkillPointsEarnAHelperAlleyOopThatPays()
+    {
+        Env.Game("BT_ChallengeMode");
+        const string Skill = "UI Root_Game/SkillChaPanel/";
+        GameObject helper = Singleton<ChaManager>.Instance.skillChaObj;
+        Assert.Equal("center_male", helper.name);
+        for (int goal = 1; goal <= 4; goal++)
+        {
+            Assert.False(Env.Shown(Skill + "skill1"));
+            Env.Score("GoalCheck1", "GoalCheck2");
+        }
+        Assert.True(Env.Shown(Skill + "skill1"));
+        Assert.Equal(0, Singleton<DataManager>.Instance.SkillPoint);
+
+        Ball ball = Env.Shoot(160, 200);
+        for (int i = 0; i < 60 && !Env.Shown(Skill + "bt_dunk"); i++) Env.Frames(1);
+        Assert.True(ball.transform.position.y >= Singleton<BackgroundManager>.Instance.rimnetObj.transform.position.y + 100);
+        int coins = Singleton<FileGameData>.Instance.coin;
+        Env.Do("tap " + Skill + "bt_dunk");
+        Assert.False(ball.gameObject.activeSelf);
+        Assert.True(helper.GetComponent<Animation>().IsPlaying("alley-oop_01") || helper.GetComponent<Animation>().IsPlaying("alley-oop_02"));
+        Assert.False(Env.Shown(Skill + "skill1"));
+        Assert.False(Env.Shown(Skill + "bt_dunk"));
+        Env.Frames(30);
+        Assert.Equal(coins, Singleton<FileGameData>.Instance.coin);
+        Env.Frames(30);
+        Assert.Equal(coins + 10, Singleton<FileGameData>.Instance.coin);
+        Assert.Equal("6", Env.Label(Main + "ScoreLabel"));
+        Assert.Equal(new Vector3(180, 0, 560), helper.transform.position);
+        Assert.True(Singleton<ChaManager>.Instance.IsDribble());
+    }
 }
