@@ -71,10 +71,16 @@ static class Env
 
     // ---- the Game scene
 
-    /// <summary>A fresh player who has started a round from the Menu's button; the Game scene is built.</summary>
+    /// <summary>A fresh player who has started a round from the Menu's button.</summary>
     public static void Game(string button)
     {
         Menu();
+        Play(button);
+    }
+
+    /// <summary>From the Menu: taps a mode's button; the Game scene is built.</summary>
+    public static void Play(string button)
+    {
         Do("tap UI Root_Menu/Panel_Menu/" + button);
         Frames(3);
         Assert.Equal("Game", Application.loadedLevelName);

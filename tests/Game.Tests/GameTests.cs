@@ -231,4 +231,33 @@ public class GameTests
         Assert.Equal(new Vector3(180, 0, 560), helper.transform.position);
         Assert.True(Singleton<ChaManager>.Instance.IsDribble());
     }
+
+    [Fact]
+    public void APrizeBoxFromTheEndPanelCosts100CoinsAndItsDrawnBallCanBeEquipped()
+    {
+        Env.Menu();
+        Singleton<FileGameData>.Instance.coin = 150;
+        Env.Play("BT_ChallengeMode");
+        const string End = "UI Root_Game/ChallengeEndPanel(Clone)/", Prize = "UI Root_Game/Panel_Prize/";
+        Env.AirBall();
+        Env.Do("tap " + End + "SpriteBar2");
+        Assert.False(Env.Shown(End));
+        Env.Do("tap " + Prize + "SelectPanel/BT_BallBox");
+        Assert.True(Env.Shown(Prize + "BallRandomBoxPanel"));
+        Env.Frames(80);
+        Assert.False(Env.Shown(Prize + "BallRandomBoxPanel"));
+        BallTableData table = Singleton<BallTableData>.Instance;
+        BallTableData.Data drawn = Enumerable.Range(0, table.Count()).Select(i => table.GetData(i)).Single(d => d.NAME == Env.Label(Prize + "BallResultPanel/Label"));
+        Assert.Equal(50, Singleton<FileGameData>.Instance.coin);
+        Assert.Contains(drawn.FILENAME, Singleton<FileGameData>.Instance.ownBallList);
+        Assert.False(Env.Shown(Prize + "BallResultPanel/BT_ReTry"));
+
+        Env.Do("tap " + Prize + "BallResultPanel/BT_Select");
+        Assert.False(Env.Shown("UI Root_Game/Panel_Prize"));
+        Assert.True(Env.Shown(End + "Score"));
+        Assert.False(Env.Shown(End + "SpriteBar2"));
+        Assert.Equal(drawn.FILENAME, Singleton<ChaManager>.Instance.ballAniBone.transform.GetChild(0).name);
+        Singleton<FileGameData>.Instance.Load();
+        Assert.Equal(drawn.FILENAME, Singleton<FileGameData>.Instance.currentBall);
+    }
 }
