@@ -260,4 +260,23 @@ public class GameTests
         Singleton<FileGameData>.Instance.Load();
         Assert.Equal(drawn.FILENAME, Singleton<FileGameData>.Instance.currentBall);
     }
+
+    [Fact]
+    public void TheFreeGiftPaysATableAmountAndSetsTheNextGiftTime()
+    {
+        Env.Game("BT_ChallengeMode");
+        const string End = "UI Root_Game/ChallengeEndPanel(Clone)/", Gift = "UI Root_Game/Panel_FreeGift/";
+        Env.AirBall();
+        Assert.False(Env.Shown(End + "SpriteBar1"));
+        Env.Do("tap " + End + "SpriteBar3", "tap " + Gift + "FreeGiftBox");
+        Assert.Equal(0, Singleton<FileGameData>.Instance.coin);
+        Env.Frames(20);
+        Assert.Contains(Singleton<FileGameData>.Instance.coin, new[] { 10, 30, 100 });
+        Assert.Equal(Singleton<FileGameData>.Instance.coin.ToString(), Env.Label(Main + "Coin/Label"));
+        Assert.InRange(Singleton<FileGameData>.Instance.GetNextGiftRemainTime().TotalMinutes, 9.9, 10);
+
+        Env.Do("tap " + Gift + "BT_Back");
+        Assert.False(Env.Shown(End + "SpriteBar3"));
+        Assert.StartsWith("NEXT GIFT IN 9:5", Env.Label(End + "SpriteBar1/Label"));
+    }
 }
