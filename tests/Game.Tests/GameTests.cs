@@ -279,4 +279,24 @@ public class GameTests
         Assert.False(Env.Shown(End + "SpriteBar3"));
         Assert.StartsWith("NEXT GIFT IN 9:5", Env.Label(End + "SpriteBar1/Label"));
     }
+
+    [Fact]
+    public void TheBuddySkillAdGrantsTwoHelperUses()
+    {
+        Env.Menu();
+        Singleton<FileGameData>.Instance.ownSkillCount["center_male"] = 0;
+        Env.Play("BT_ChallengeMode");
+        const string End = "UI Root_Game/ChallengeEndPanel(Clone)/";
+        Env.AirBall();
+        Env.Do("tap " + End + "SpriteBar4");
+        Assert.True(Env.Shown("UI Root_Game/Panel_BuddySkillAdsMain"));
+        Env.Do("tap UI Root_Game/Panel_BuddySkillAds/BT_Play");
+        Assert.False(Env.Shown("UI Root_Game/Panel_BuddySkillAds"));
+        string helper = Singleton<FileGameData>.Instance.selectSkillCha;
+        Assert.True(Env.Shown("UI Root_Game/Panel_ReplyBuddySkillAds" + (helper == "center_male" ? "Man" : "Woman")));
+        Assert.False(Env.Shown(End + "SpriteBar4"));
+        Singleton<FileGameData>.Instance.Load();
+        Assert.Equal(2, Singleton<FileGameData>.Instance.ownSkillCount[helper]);
+        Assert.Equal(helper, Singleton<FileGameData>.Instance.selectSkillCha);
+    }
 }
