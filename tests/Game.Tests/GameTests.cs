@@ -61,6 +61,7 @@ public class GameTests
                 if (!item.CompareTag("Coin")) continue;
                 coins += Singleton<FileGameData>.Instance.coinIncreaseBuff ? 2 : 1;
                 Assert.Equal(coins.ToString(), Env.Label(Main + "Coin/Label"));
+                // From here on the coin buff (a Menu ad's reward) is held.
                 Singleton<FileGameData>.Instance.coinIncreaseBuffTime = System.DateTime.Now.AddMinutes(5);
                 Singleton<FileGameData>.Instance.coinIncreaseBuff = true;
             }
