@@ -16,7 +16,8 @@ namespace GooglePlayGames
         readonly PlayGamesLocalUser user;
         readonly Dictionary<string, double> achievementProgress = new Dictionary<string, double>();
         readonly Dictionary<string, int> achievementSteps = new Dictionary<string, int>();
-        readonly Dictionary<string, long> bestScores = new Dictionary<string, long>();
+        /// <summary>The best score kept for each leaderboard.</summary>
+        public readonly Dictionary<string, long> bestScores = new Dictionary<string, long>();
         /// <summary>Every achievement report received while signed in, in order.</summary>
         public readonly List<string> Reported = new List<string>();
 

@@ -94,4 +94,13 @@ public class ServiceTests
         Assert.True(GameObject.Find("UI Root_Menu/Panel_Menu/BT_GoogleLogout") != null);
         Assert.True(Saved().bAutoGoogleLogin);
     }
+
+    [Fact]
+    public void ANewChallengeBestIsReportedToItsLeaderboard()
+    {
+        Env.Game("BT_ChallengeMode");
+        Env.Score("GoalCheck1", "GoalCheck2");
+        Env.Score("GoalCheck1", "GoalCheck2");
+        Assert.Equal(2, PlayGamesPlatform.Instance.bestScores.Single().Value);
+    }
 }
