@@ -32,7 +32,7 @@ sealed class ServerProcess : IDisposable
     /// <summary>A backend packet sent straight to the server, as another device would send it.</summary>
     public string Post(string json)
     {
-        using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+        using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { UseProxy = false }))
             return client.PostAsync("http://127.0.0.1:" + port + "/", new System.Net.Http.StringContent(json)).Result.Content.ReadAsStringAsync().Result;
     }
 
