@@ -34,15 +34,29 @@ public static class Player
         Engine.LoadLevelNow("Patch");
     }
 
-    /// <summary>Runs frames until the patch has left the Patch scene, at most the given game seconds.</summary>
+    /// <summary>Runs frames until the patch has left the Patch scene (at most the given game seconds), then a
+    /// few more so that the next scene has started.</summary>
     public static void Boot(float seconds)
     {
         for (float t = 0f; t < seconds && Application.loadedLevelName == "Patch" && !Engine.QuitRequested; t += Engine.FrameStep) Engine.Frame();
+        if (Application.loadedLevelName != "Patch") Frames(10);
     }
 
     public static void Frames(int n)
     {
         for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame();
+    }
+
+    /// <summary>Runs frames for the given seconds at the pace of the wall clock, which the match's clock follows.</summary>
+    static void Wait(float seconds)
+    {
+        DateTime start = DateTime.Now;
+        for (int i = 1; i <= (int)Math.Ceiling(seconds / Engine.FrameStep) && !Engine.QuitRequested; i++)
+        {
+            Engine.Frame();
+            TimeSpan ahead = start.AddSeconds(i * Engine.FrameStep) - DateTime.Now;
+            if (ahead > TimeSpan.Zero) Thread.Sleep(ahead);
+        }
     }
 
     /// <summary>Plays one command line; false once the game should end.</summary>
@@ -54,7 +68,7 @@ public static class Player
         switch (w[0])
         {
             case "frames": Frames(int.Parse(w[1], inv)); break;
-            case "wait": Frames((int)Math.Ceiling(float.Parse(w[1], inv) / Engine.FrameStep)); break;
+            case "wait": Wait(float.Parse(w[1], inv)); break;
             case "tap":
                 GameObject target = Find(Rest(line, 1));
                 if (target != null) { target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); Frames(1); }
