@@ -98,6 +98,9 @@ static class Env
         Assert.Equal("Game", Application.loadedLevelName);
     }
 
+    /// <summary>SaveData.sav as written on disk.</summary>
+    public static FileGameData.Data Saved() { return Newtonsoft.Json.JsonConvert.DeserializeObject<FileGameData.Data>(UtilFile.ReadStringFromSaveFile("SaveData.sav", "", true)); }
+
     public static string Label(string path) { return GameObject.Find(path)?.GetComponent<UILabel>()?.text; }
     public static bool Shown(string path) { return GameObject.Find(path) != null; }
 

@@ -18,7 +18,6 @@ public class MenuTests
     static void Swipe(string panel, string item, int dx) { Env.Do("swipe " + string.Format(Wrap, panel, item) + " " + dx + " 0"); }
     static string Centered(string panel) { return At(panel + "/Scroll View/UIWrap Width").GetComponent<UICenterOnChild>().centeredObject.name; }
     static FileGameData Game { get { return Singleton<FileGameData>.Instance; } }
-    static FileGameData.Data Saved() { return JsonConvert.DeserializeObject<FileGameData.Data>(UtilFile.ReadStringFromSaveFile("SaveData.sav", "", true)); }
     static FileOption.Data SavedOption() { return JsonConvert.DeserializeObject<FileOption.Data>(UtilFile.ReadStringFromSaveFile("Option.sav", "", false)); }
 
     /// <summary>A player whose save holds these extra things (as games and prizes leave them), restarted in the Menu.</summary>
@@ -69,7 +68,7 @@ public class MenuTests
         Assert.Equal("ball_002", Centered("Panel_BallSlide"));
         Assert.True(Shown("Panel_BallSlide/BT_Play") && !Shown("Panel_BallSlide/BT_Play/Lock"));
         Tap("Panel_BallSlide/BT_Play");
-        Assert.Equal("ball_002", Saved().currentBall);
+        Assert.Equal("ball_002", Env.Saved().currentBall);
         Assert.True(Shown("Panel_Menu") && !Shown("Panel_BallSlide"));
 
         Tap("Panel_Menu/BT_Ball");
@@ -96,7 +95,7 @@ public class MenuTests
         Assert.Equal("character_003", Centered("Panel_Character"));
         Assert.False(Shown("Panel_Character/BT_Play/Lock"));
         Tap("Panel_Character/BT_Play");
-        Assert.Equal("character_003", Saved().currentCharacter);
+        Assert.Equal("character_003", Env.Saved().currentCharacter);
         Assert.True(Shown("Panel_Menu") && !Shown("Panel_Character"));
     }
 
@@ -109,7 +108,7 @@ public class MenuTests
         Assert.False(At("Panel_BallSlide/BT_Play").GetComponent<BoxCollider>().enabled);
         Tap("Panel_BallSlide/BT_Play");
         Assert.True(Shown("Panel_BallSlide") && !Shown("Panel_Menu"));
-        Assert.Equal("ball_001", Saved().currentBall);
+        Assert.Equal("ball_001", Env.Saved().currentBall);
 
         Tap("Panel_BallSlide/BT_Back", "Panel_Menu/BT_Character");
         Swipe("Panel_Character", "character_001", -100);
@@ -117,7 +116,7 @@ public class MenuTests
         Assert.True(Shown("Panel_Character/BT_Play/Lock"));
         Tap("Panel_Character/BT_Play");
         Assert.True(Shown("Panel_Character"));
-        Assert.Equal("character_001", Saved().currentCharacter);
+        Assert.Equal("character_001", Env.Saved().currentCharacter);
     }
 
     [Fact]
@@ -143,14 +142,14 @@ public class MenuTests
         Assert.True(Shown("Panel_Background/BT_Open") && !Shown("Panel_Background/BT_Play"));
         Assert.True(Shown("Panel_Background/Scroll View/UIWrap Width/background_002/Lock"));
         Tap("Panel_Background/BT_Open");
-        Assert.Contains("background_002", Saved().ownBackgroundList);
+        Assert.Contains("background_002", Env.Saved().ownBackgroundList);
         Assert.Contains("CgkIzKbXm-MREAIQCA", Game.SuccessAchievement.Keys);
         Assert.Equal("2/3", Text("Panel_Background/SP_Back1/Label"));
         Assert.False(Shown("Panel_Background/Scroll View/UIWrap Width/background_002/Lock"));
         Assert.True(Shown("Panel_Background/BT_Play") && !Shown("Panel_Background/BT_Open"));
 
         Tap("Panel_Background/BT_Play");
-        Assert.Equal("background_002", Saved().currentBackground);
+        Assert.Equal("background_002", Env.Saved().currentBackground);
         Assert.True(Shown("Panel_Menu") && !Shown("Panel_Background"));
         Assert.NotNull(GameObject.Find("mn_background_002"));
         Assert.Null(GameObject.Find("mn_background_001"));
@@ -172,10 +171,10 @@ public class MenuTests
         Assert.Equal("center_male", Centered("Panel_SkillCharacter"));
         Assert.True(Shown("Panel_SkillCharacter/BT_Play") && !Shown("Panel_SkillCharacter/BT_Buy"));
         Tap("Panel_SkillCharacter/BT_Play");
-        Assert.Equal("", Saved().selectSkillCha);
+        Assert.Equal("", Env.Saved().selectSkillCha);
         Assert.Equal(Color.white, At("Panel_SkillCharacter/BT_Play/check").GetComponent<UITexture>().color);
         Tap("Panel_SkillCharacter/BT_Play");
-        Assert.Equal("center_male", Saved().selectSkillCha);
+        Assert.Equal("center_male", Env.Saved().selectSkillCha);
         Assert.Equal(Color.green, At("Panel_SkillCharacter/BT_Play/check").GetComponent<UITexture>().color);
 
         Swipe("Panel_SkillCharacter", "center_male", -100);
@@ -191,7 +190,7 @@ public class MenuTests
         Assert.True(Shown("Panel_SkillChaBuyPopup") && !Shown("Panel_SkillChaWantGoldPopup"));
         Tap("Panel_SkillChaBuyPopup/BT_OK");
         Assert.False(Shown("Panel_SkillChaBuyPopup"));
-        FileGameData.Data saved = Saved();
+        FileGameData.Data saved = Env.Saved();
         Assert.Equal(100, saved.coin);
         Assert.Equal(10, saved.ownSkillCount["center_female"]);
         Assert.Equal("center_female", saved.selectSkillCha);
@@ -257,7 +256,7 @@ public class MenuTests
         bool coinFirst = Game.coinIncreaseBuff;
         Assert.NotEqual(coinFirst, Game.windBreakBuff);
         Assert.True(Shown(coinFirst ? "Panel_GetCoinBuff" : "Panel_GetWindBuff"));
-        DateTime end = coinFirst ? Saved().coinIncreaseBuffTime : Saved().windBreakBuffTime;
+        DateTime end = coinFirst ? Env.Saved().coinIncreaseBuffTime : Env.Saved().windBreakBuffTime;
         Assert.InRange((end - DateTime.Now).TotalMinutes, 4.9, 5.0);
         Env.Frames(1);
         Assert.True(Shown(coinFirst ? "Panel_Menu/BT_Ads/CoinON" : "Panel_Menu/BT_Ads/WindON"));
@@ -269,14 +268,14 @@ public class MenuTests
         Assert.True(Shown(other) && !Shown("Panel_AdPopupAll"));
         Tap(other + "/BT_Play");
         Env.Frames(1);
-        Assert.True(Saved().coinIncreaseBuff && Saved().windBreakBuff);
+        Assert.True(Env.Saved().coinIncreaseBuff && Env.Saved().windBreakBuff);
         Assert.True(Shown("Panel_Menu/BT_Ads/CoinON") && Shown("Panel_Menu/BT_Ads/WindON"));
         Assert.False(At("Panel_Menu/BT_Ads/Ball").GetComponent<BoxCollider>().enabled);
 
         Game.coinIncreaseBuffTime = DateTime.Now.AddSeconds(-1);
         Env.Frames(2);
-        Assert.False(Saved().coinIncreaseBuff);
-        Assert.True(Saved().windBreakBuff);
+        Assert.False(Env.Saved().coinIncreaseBuff);
+        Assert.True(Env.Saved().windBreakBuff);
         Assert.True(Shown("Panel_Menu/BT_Ads/CoinOFF") && !Shown("Panel_Menu/BT_Ads/CoinON"));
         Assert.True(At("Panel_Menu/BT_Ads/Ball").GetComponent<BoxCollider>().enabled);
     }
@@ -287,7 +286,7 @@ public class MenuTests
         string data = Env.Menu();
         Assert.True(Shown("Tutorial_Panel_Skill") && !Shown("Tutorial_Panel_Buff"));
         Tap("Tutorial_Panel_Skill/BT_Check");
-        Assert.False(Saved().CanTutorialView["SkillDunk"]);
+        Assert.False(Env.Saved().CanTutorialView["SkillDunk"]);
         Assert.True(Shown("Tutorial_Panel_Skill/BT_Check/check"));
         Tap("Tutorial_Panel_Skill/BT_Close");
         Assert.True(Shown("Tutorial_Panel_Buff") && !Shown("Tutorial_Panel_Skill"));
@@ -295,9 +294,9 @@ public class MenuTests
         Env.Menu(data);
         Assert.True(Shown("Tutorial_Panel_Buff") && !Shown("Tutorial_Panel_Skill"));
         Tap("Tutorial_Panel_Buff/BT_Check", "Tutorial_Panel_Buff/BT_Check");
-        Assert.True(Saved().CanTutorialView["Buff"]);
+        Assert.True(Env.Saved().CanTutorialView["Buff"]);
         Tap("Tutorial_Panel_Buff/BT_Check");
-        Assert.False(Saved().CanTutorialView["Buff"]);
+        Assert.False(Env.Saved().CanTutorialView["Buff"]);
         Tap("Tutorial_Panel_Buff/BT_Close");
         Assert.False(Shown("Tutorial_Panel_Buff"));
 

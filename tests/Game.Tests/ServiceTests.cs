@@ -1,6 +1,5 @@
 using System.Linq;
 using GooglePlayGames;
-using Newtonsoft.Json;
 using Talmeria.Up;
 using UnityEngine;
 using Xunit;
@@ -9,7 +8,6 @@ using Xunit;
 public class ServiceTests
 {
     static FileGameData Game { get { return Singleton<FileGameData>.Instance; } }
-    static FileGameData.Data Saved() { return JsonConvert.DeserializeObject<FileGameData.Data>(UtilFile.ReadStringFromSaveFile("SaveData.sav", "", true)); }
 
     static void OpenBall3()
     {
@@ -24,7 +22,7 @@ public class ServiceTests
         OpenBall3();
         Env.Do("tap UI Root_Menu/Panel_BallSlide/BT_Buy");
         Assert.DoesNotContain("ball_003", Game.ownBallList);
-        Assert.DoesNotContain("ball_003", Saved().ownBallList);
+        Assert.DoesNotContain("ball_003", Env.Saved().ownBallList);
 
         Prime31.GoogleIAB.MarkPaidForTest("ball_003_and");
         Env.Do("tap UI Root_Menu/Panel_BallSlide/BT_Buy");
@@ -38,8 +36,8 @@ public class ServiceTests
         OpenBall3();
         Prime31.GoogleIAB.MarkPaidForTest("ball_003_and");
         Env.Do("tap UI Root_Menu/Panel_BallSlide/BT_Buy");
-        Assert.Equal(1, Saved().ownBallList.Count(b => b == "ball_003"));
-        Assert.Contains("ball_003", Saved().buyBallList);
+        Assert.Equal(1, Env.Saved().ownBallList.Count(b => b == "ball_003"));
+        Assert.Contains("ball_003", Env.Saved().buyBallList);
         Assert.Equal("2/4", GameObject.Find("UI Root_Menu/Panel_BallSlide/SP_Back1/Label").GetComponent<UILabel>().text);
         Assert.True(GameObject.Find("UI Root_Menu/Panel_BallSlide/BT_Play") != null);
 
@@ -51,7 +49,7 @@ public class ServiceTests
         Game.ownBallList.Remove("ball_003");
         Game.buyBallList.Remove("ball_003");
         Env.Do("tap UI Root_Menu/Panel_Menu/BT_Option", "tap UI Root_Menu/Panel_Option/BT_Restore");
-        Assert.Contains("ball_003", Saved().ownBallList);
+        Assert.Contains("ball_003", Env.Saved().ownBallList);
     }
 
     [Fact]
@@ -62,7 +60,7 @@ public class ServiceTests
         Singleton<AchievementManager>.Instance.SetAchievement("");
         Env.Frames(5);
         string id = Assert.Single(PlayGamesPlatform.Instance.Reported);
-        Assert.True(Saved().SuccessAchievement[id]);
+        Assert.True(Env.Saved().SuccessAchievement[id]);
 
         Singleton<AchievementManager>.Instance.SetAchievement("");
         Env.Frames(5);
@@ -76,7 +74,7 @@ public class ServiceTests
         UnityEngine.Advertisements.Advertisement.ready = false;
         Env.Do("tap UI Root_Menu/Panel_Menu/BT_Ads/Ball", "tap UI Root_Menu/Panel_AdPopupAll/BT_Play");
         Assert.True(Game.coinIncreaseBuff || Game.windBreakBuff);
-        Assert.True(Saved().coinIncreaseBuff || Saved().windBreakBuff);
+        Assert.True(Env.Saved().coinIncreaseBuff || Env.Saved().windBreakBuff);
     }
 
     [Fact]
@@ -86,13 +84,13 @@ public class ServiceTests
         Assert.NotEqual("0", Singleton<GooglePlayManager>.Instance.GetUserID());
         Env.Do("tap UI Root_Menu/Panel_Menu/BT_GoogleLogout");
         Assert.Equal("0", Singleton<GooglePlayManager>.Instance.GetUserID());
-        Assert.False(Saved().bAutoGoogleLogin);
+        Assert.False(Env.Saved().bAutoGoogleLogin);
         Assert.True(GameObject.Find("UI Root_Menu/Panel_Menu/BT_GoogleLogin") != null);
 
         Env.Do("tap UI Root_Menu/Panel_Menu/BT_Ranking");
         Assert.NotEqual("0", Singleton<GooglePlayManager>.Instance.GetUserID());
         Assert.True(GameObject.Find("UI Root_Menu/Panel_Menu/BT_GoogleLogout") != null);
-        Assert.True(Saved().bAutoGoogleLogin);
+        Assert.True(Env.Saved().bAutoGoogleLogin);
     }
 
     [Fact]
