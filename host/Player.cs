@@ -87,7 +87,10 @@ public static class Player
                 break;
             case "press": Input.SetMouse(true, float.Parse(w[1], inv), float.Parse(w[2], inv)); Frames(1); break;
             case "drag": Input.SetMouse(true, float.Parse(w[1], inv), float.Parse(w[2], inv)); Frames(1); break;
-            case "release": Input.SetMouse(false, float.Parse(w[1], inv), float.Parse(w[2], inv)); Frames(1); break;
+            case "release":
+                // the ball in the hand now is the one this release shoots
+                lastShot = BallManager.CheckInstance() ? BallManager.Instance.GetShootReadyBall()?.GetComponent<Ball>() : null;
+                Input.SetMouse(false, float.Parse(w[1], inv), float.Parse(w[2], inv)); Frames(1); break;
             case "key": Input.TapKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(2); break;
             case "type":
                 // the path is the longest run of words that names an active object; the rest is the text
@@ -127,8 +130,12 @@ public static class Player
         return go;
     }
 
+    static Ball lastShot;
+
+    /// <summary>The ball of the player's last shot while it flies, else the first ball that flies, else the first ball.</summary>
     static GameObject FlyingBall()
     {
+        if (lastShot != null && lastShot.state_ == BallState.Shoot) return lastShot.gameObject;
         Ball[] balls = UnityEngine.Object.FindObjectsOfType<Ball>();
         return (balls.FirstOrDefault(b => b.state_ == BallState.Shoot) ?? balls.FirstOrDefault())?.gameObject;
     }
