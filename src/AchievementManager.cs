@@ -183,7 +183,7 @@ public class AchievementManager : Singleton<AchievementManager> {
 				isWait = true;
 				GooglePlayManager.Instance.SendAchievementProgress(successList[0]);
 				// Yields one frame at a time until OnReportResult clears isWait; with no callback
-				// the coroutine waits indefinitely and later IDs are never sent.
+				// the coroutine waits until the next SetAchievement starts the sending again.
 				while(isWait){
 					yield return 0;
 				}
@@ -407,9 +407,8 @@ public class AchievementManager : Singleton<AchievementManager> {
 				successList.Add("CgkIzKbXm-MREAIQGA");
 			}
 		}
-		// The goal ID depends on the current mode; for any other mode IDCheck stays empty and that
-		// empty string is what gets stored and queued.
-		if(DataManager.Instance.GetGoalPoint() >= 20){
+		// The goal ID depends on the current mode; with no mode there is no goal ID to queue.
+		if(DataManager.Instance.GetGoalPoint() >= 20 && DataManager.Instance.GetGameMode() != GameMode.None){
 			string IDCheck = string.Empty;
 			if(DataManager.Instance.GetGameMode() == GameMode.Challenge){
 				IDCheck = "CgkIzKbXm-MREAIQIg";
@@ -426,7 +425,7 @@ public class AchievementManager : Singleton<AchievementManager> {
 				successList.Add(IDCheck);
 			}
 		}
-		if(DataManager.Instance.GetGoalPoint() >= 40){
+		if(DataManager.Instance.GetGoalPoint() >= 40 && DataManager.Instance.GetGameMode() != GameMode.None){
 			string IDCheck = string.Empty;
 			if(DataManager.Instance.GetGameMode() == GameMode.Challenge){
 				IDCheck = "CgkIzKbXm-MREAIQIw";
@@ -443,7 +442,7 @@ public class AchievementManager : Singleton<AchievementManager> {
 				successList.Add(IDCheck);
 			}
 		}
-		if(DataManager.Instance.GetGoalPoint() >= 100){
+		if(DataManager.Instance.GetGoalPoint() >= 100 && DataManager.Instance.GetGameMode() != GameMode.None){
 			string IDCheck = string.Empty;
 			if(DataManager.Instance.GetGameMode() == GameMode.Challenge){
 				IDCheck = "CgkIzKbXm-MREAIQJA";
@@ -509,9 +508,10 @@ public class AchievementManager : Singleton<AchievementManager> {
 			}
 			break;
 		}
-		// The string form of StartCoroutine is used; a new coroutine starts on each call even if
-		// one is still sending, so two may work the same list.
+		// A coroutine still sending is stopped first, so one coroutine works the list; the new one
+		// sends the unreported head again.
 		if(successList.Count > 0){
+			StopCoroutine("AchivementSend");
 			StartCoroutine("AchivementSend");
 		}
 	}

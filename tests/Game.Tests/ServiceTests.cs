@@ -68,6 +68,24 @@ public class ServiceTests
     }
 
     [Fact]
+    public void AnAchievementLeftWaitingSignedOutIsSentOnceByTheNextCheck()
+    {
+        Env.Menu();
+        Env.Do("tap UI Root_Menu/Panel_Menu/BT_GoogleLogout");
+        Game.ownBackgroundList.Add("background_002");
+        Singleton<AchievementManager>.Instance.SetAchievement("");
+        Env.Do("tap UI Root_Menu/Panel_Menu/BT_Ranking");
+        Game.ownBackgroundList.Add("background_003");
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try { Singleton<AchievementManager>.Instance.SetAchievement(""); Env.Frames(5); }
+        finally { System.Console.SetOut(console); }
+        Assert.Equal(2, PlayGamesPlatform.Instance.Reported.Count);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
     public void WithoutAUnityAdTheSupersonicVideoGivesTheBuff()
     {
         Env.Menu();
