@@ -442,8 +442,8 @@ public class FileGameData : Talmeria.Up.Singleton<FileGameData> {
                 Init();
                 Save();
                 // Runs after Save, so the app version is written to the file only at the next
-                // save; float.Parse also throws if the version name is not a plain number.
-                m_data.ver = float.Parse(Talmeria.Up.AndroidVersionCheck.GetAppVersionName());
+                // save; a version name that is not a plain number gives 0.
+                float.TryParse(Talmeria.Up.AndroidVersionCheck.GetAppVersionName(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out m_data.ver);
             }
         }
     }
@@ -474,7 +474,9 @@ public class FileGameData : Talmeria.Up.Singleton<FileGameData> {
         m_data.NextGiftTime = nt;
 
         m_data.ownBallList.Clear();
+        m_data.buyBallList.Clear();
         m_data.ownBackgroundList.Clear();
+        m_data.BackgroundOpenReadyList.Clear();
         m_data.ownCharacterList.Clear();
         m_data.SuccessAchievement.Clear();
 
@@ -520,7 +522,7 @@ public class FileGameData : Talmeria.Up.Singleton<FileGameData> {
     /// </summary>
     public void VersionUpdate(float version)
     {
-        switch (version.ToString())
+        switch (version.ToString(System.Globalization.CultureInfo.InvariantCulture))
         {
             case "0":
                 m_data.ownSkillCount.Clear();

@@ -76,12 +76,11 @@ public class FileOption : Talmeria.Up.Singleton<FileOption> {
                     Save();
                 }
 
-                // The app version is stored on every good load; if parsing fails, or on any error
-                // that is not a UnityException, the exception escapes Load, since only
-                // UnityException is caught.
-                m_data.ver = float.Parse(Talmeria.Up.AndroidVersionCheck.GetAppVersionName());
+                // The app version is stored on every good load; a version name that is not a plain
+                // number gives 0.
+                float.TryParse(Talmeria.Up.AndroidVersionCheck.GetAppVersionName(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out m_data.ver);
             }
-            catch (UnityException e)
+            catch (System.Exception e)
             {
                 Debug.LogError(e);
                 Init();
