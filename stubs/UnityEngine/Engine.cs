@@ -169,7 +169,7 @@ namespace UnityEngine
             switch (c.wait)
             {
                 case WaitForSeconds w: return Time.time >= c.waitStart + w.seconds;
-                case WWW www: www.Wait(); return true;
+                case WWW www: return www.Wait(1000); // a slow request holds a frame a second at most; the frames go on without it
                 case Coroutine other: return other.done;
                 case AsyncOperation op: return op.isDone;
                 default: return true;

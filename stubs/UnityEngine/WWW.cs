@@ -56,7 +56,7 @@ namespace UnityEngine
             catch (Exception e) { failure = e.GetBaseException().Message; }
         }
 
-        internal void Wait() { task.Wait(); }
+        internal bool Wait(int milliseconds = -1) { return task.Wait(milliseconds); }
 
         public string url { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }

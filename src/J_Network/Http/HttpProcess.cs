@@ -16,6 +16,7 @@ namespace J_Network.Http
         DateTime m_TimeOut;
 
         WWW m_wwwSend = null;
+        Coroutine m_SendCoroutine = null;
         bool m_CanSend = true;
 
         public void Init(string url)
@@ -25,7 +26,8 @@ namespace J_Network.Http
 
         public void Process()
         {
-            StartCoroutine(SendProcess());
+            if (m_CanSend)
+                m_SendCoroutine = StartCoroutine(SendProcess());
             TimeOut();
         }
         
@@ -58,6 +60,7 @@ namespace J_Network.Http
             
             m_CanSend = false;
             
+            if (null != m_wwwSend) m_wwwSend.Dispose();
             m_wwwSend = new WWW(m_Url, Encoding.UTF8.GetBytes( json ) );
 
             yield return m_wwwSend;
@@ -77,7 +80,9 @@ namespace J_Network.Http
 
             if(0 < time.TotalSeconds) return;
             
-            StopCoroutine(SendProcess());
+            StopCoroutine(m_SendCoroutine);
+            m_wwwSend.Dispose();
+            m_wwwSend = null;
             m_CanSend = true;            
         }
     }
