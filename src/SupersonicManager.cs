@@ -47,7 +47,7 @@ public class SupersonicManager : Singleton<SupersonicManager> {
 
     /// <summary>
     /// Returns false, showing nothing, when no video is ready. Otherwise it marks UnityAdsManager
-    /// as loading, and RewardedVideoAdRewardedEvent clears that.
+    /// as loading, and RewardedVideoAdClosedEvent clears that, rewarded or not.
     /// </summary>
     public bool ShowRewardedVideo(string placementName) {
         if (Supersonic.Agent.isRewardedVideoAvailable()) {
@@ -74,6 +74,7 @@ public class SupersonicManager : Singleton<SupersonicManager> {
 
     void RewardedVideoAdClosedEvent() {
         Debug.Log("RewardedVideoAdClosedEvent");
+        Singleton<UnityAdsManager>.Instance.isLoading = false;
     }
 
     void VideoAvailabilityChangedEvent(bool available) {

@@ -1,6 +1,7 @@
 // Stand-in for the Supersonic rewarded-video SDK (Supersonic.Agent, SupersonicEvents, SupersonicPlacement,
 // SupersonicError; a plain stand-in written from the game's callers). After init a video is available;
-// showing one raises opened, start, end, rewarded (same placement name) and closed at once.
+// showing one raises opened, start, end, rewarded (same placement name) and closed at once; one that a test
+// has the player close early raises opened, start and closed.
 using System;
 using UnityEngine;
 
@@ -12,6 +13,9 @@ public static class Supersonic
 public class SupersonicAgent
 {
     bool rewardedVideoReady;
+
+    /// <summary>Set by a test: the player closes the videos before they end, so no reward comes.</summary>
+    public bool closedEarlyForTest;
 
     public void start() { Debug.Log("Supersonic started"); }
 
@@ -27,7 +31,7 @@ public class SupersonicAgent
     {
         if (!rewardedVideoReady) { Debug.Log("Supersonic: no rewarded video to show"); return; }
         Debug.Log("Supersonic: showing rewarded video " + placementName);
-        SupersonicEvents.RaiseShown(new SupersonicPlacement(placementName, "reward", 1));
+        SupersonicEvents.RaiseShown(new SupersonicPlacement(placementName, "reward", 1), closedEarlyForTest);
     }
 
     // Nothing here runs in the background, so pause and resume have nothing to do.
@@ -48,12 +52,15 @@ public static class SupersonicEvents
 
     internal static void RaiseInitSuccess() { onRewardedVideoInitSuccessEvent?.Invoke(); onVideoAvailabilityChangedEvent?.Invoke(true); }
 
-    internal static void RaiseShown(SupersonicPlacement placement)
+    internal static void RaiseShown(SupersonicPlacement placement, bool closedEarly)
     {
         onRewardedVideoAdOpenedEvent?.Invoke();
         onVideoStartEvent?.Invoke();
-        onVideoEndEvent?.Invoke();
-        onRewardedVideoAdRewardedEvent?.Invoke(placement);
+        if (!closedEarly)
+        {
+            onVideoEndEvent?.Invoke();
+            onRewardedVideoAdRewardedEvent?.Invoke(placement);
+        }
         onRewardedVideoAdClosedEvent?.Invoke();
     }
 }

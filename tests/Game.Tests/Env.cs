@@ -30,6 +30,7 @@ static class Env
         PhotonNetwork.ResetForTests();
         Prime31.GoogleIAB.ClearForTest();
         UnityEngine.Advertisements.Advertisement.ready = true;
+        Supersonic.Agent.closedEarlyForTest = false;
         // a fresh launch: the plug-ins' static events lose the managers of earlier ones
         foreach (Type t in new[] { typeof(SupersonicEvents), typeof(Prime31.GoogleIABManager) })
             foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))

@@ -90,6 +90,12 @@ public class ServiceTests
     {
         Env.Menu();
         UnityEngine.Advertisements.Advertisement.ready = false;
+        Supersonic.Agent.closedEarlyForTest = true;
+        Env.Do("tap UI Root_Menu/Panel_Menu/BT_Ads/Ball", "tap UI Root_Menu/Panel_AdPopupAll/BT_Play");
+        Assert.False(Game.coinIncreaseBuff || Game.windBreakBuff);
+
+        // a video closed before its end gives nothing, and the next one can still be shown
+        Supersonic.Agent.closedEarlyForTest = false;
         Env.Do("tap UI Root_Menu/Panel_Menu/BT_Ads/Ball", "tap UI Root_Menu/Panel_AdPopupAll/BT_Play");
         Assert.True(Game.coinIncreaseBuff || Game.windBreakBuff);
         Assert.True(Env.Saved().coinIncreaseBuff || Env.Saved().windBreakBuff);
