@@ -138,7 +138,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
             Debug.Log("PatchLog : not bundle");
             yield break;
         }
-        string wwwText = versionWWW.text;
+        string wwwText = versionWWW.text.Trim() + "\n";
         bool bAllDown = false;
 
         if (false == Singleton<VersionData>.CheckInstance())
@@ -149,7 +149,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
             bAllDown = true;
         }
 
-        while (0 < wwwText.Length)
+        while (0 < wwwText.Trim().Length)
         {
             DownLoadNode node = new DownLoadNode();
 
@@ -163,7 +163,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 
             int fileSizeLastIdx = wwwText.IndexOf("\n");
             node.size = Convert.ToInt32(wwwText.Substring(0, fileSizeLastIdx));
-            wwwText = wwwText.Remove(0, fileSizeLastIdx + 1);
+            wwwText = wwwText.Remove(0, fileSizeLastIdx + 1).TrimStart();
 
             Debug.Log("version : " + node.filePath + " : " + node.size);
 
@@ -226,7 +226,8 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 
             yield return patchWWW;
 
-            if (false == string.IsNullOrEmpty(patchWWW.error))
+            if (false == string.IsNullOrEmpty(patchWWW.error) ||
+                false == SecurityManager.Instance.VerifyMd5Hash(patchWWW.bytes, downLoadList[i].hashCode))
             {
                 if (null != progressLabel)
                 {

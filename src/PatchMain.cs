@@ -105,7 +105,7 @@ public class PatchMain : MonoBehaviour
             yield break;
         }
 
-        string wwwText = versionWWW.text;
+        string wwwText = versionWWW.text.Trim();
 
         if (wwwText.Length > 0)
         {

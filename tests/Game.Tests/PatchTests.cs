@@ -24,12 +24,36 @@ public class PatchTests
         }
     }
 
+    /// <summary>A copy of the built patch folder, to be changed by a test.</summary>
+    static string CopyOfPatch()
+    {
+        string patch = Path.Combine(Path.GetTempPath(), "game-patch-copy-" + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(patch);
+        foreach (string f in Directory.GetFiles(Env.Patch())) File.Copy(f, Path.Combine(patch, Path.GetFileName(f)));
+        return patch;
+    }
+
+    [Fact]
+    public void ABundleThatIsNotTheListedOneIsNotSavedAndThePatchStops()
+    {
+        string patch = CopyOfPatch(), bundle = Path.Combine(patch, PatchBuilder.BundleName);
+        byte[] bytes = File.ReadAllBytes(bundle);
+        bytes[bytes.Length / 2] ^= 0xff;
+        File.WriteAllBytes(bundle, bytes);
+        using (new ServerProcess(patch))
+        {
+            Player.Start(Path.Combine(patch, "data"));
+            Player.Boot(3f);
+            Assert.Equal("Patch", Application.loadedLevelName);
+            Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, PatchBuilder.BundleName)));
+            Assert.Equal("Got nothing\nelse to load.", GameObject.Find("UI Root/ExitPopup/notice").GetComponent<UILabel>().text);
+        }
+    }
+
     [Fact]
     public void AnotherMarketVersionShowsTheMarketPopup()
     {
-        string patch = Path.Combine(Path.GetTempPath(), "game-patch-old-" + System.Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(patch);
-        foreach (string f in Directory.GetFiles(Env.Patch())) File.Copy(f, Path.Combine(patch, Path.GetFileName(f)));
+        string patch = CopyOfPatch();
         File.WriteAllText(Path.Combine(patch, "marketversion.html"), "1.45");
         using (new ServerProcess(patch))
         {
