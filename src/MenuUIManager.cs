@@ -1877,9 +1877,9 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 
 			// A rank of -1 keeps the rank box hidden. A score of -1 is shown as "-" inside an
 			// otherwise visible box.
-			if( -1 != Talmeria.Up.Singleton<HttpManager>.Instance.GetRank() &&
-					(bool)RankObj && !RankObj.activeSelf &&
-					Talmeria.Up.Singleton<HttpManager>.CheckInstance() )
+			if( Talmeria.Up.Singleton<HttpManager>.CheckInstance() &&
+					-1 != Talmeria.Up.Singleton<HttpManager>.Instance.GetRank() &&
+					(bool)RankObj && !RankObj.activeSelf )
 			{
 				UILabel lbRankValue = RankObj.transform.FindChild( "RankValue" ).GetComponent<UILabel>();
 				UILabel lbWinValue = RankObj.transform.FindChild( "WinValue" ).GetComponent<UILabel>();
