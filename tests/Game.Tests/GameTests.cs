@@ -46,6 +46,19 @@ public class GameTests
     static float Flat(Vector3 v) { v.y = 0f; return v.magnitude; }
 
     [Fact]
+    public void ASmoothLookAtTurnsTheCameraAndItsOffTurnsItBack()
+    {
+        Env.Game("BT_ChallengeMode");
+        Transform cam = UnityEngine.Camera.main.transform;
+        Quaternion start = cam.rotation;
+        Singleton<Talmeria.Up.Camera>.Instance.SmoothLookAt(cam.position + cam.right * 100f, 5f);
+        Env.Frames(10);
+        Assert.True(cam.rotation != start);
+        Singleton<Talmeria.Up.Camera>.Instance.SmoothLookAtOff();
+        Assert.True(cam.rotation == start);
+    }
+
+    [Fact]
     public void CoinsPayAndSevenLettersMakeTheNextTouchADunk()
     {
         Env.Game("BT_ChallengeMode");

@@ -86,8 +86,7 @@ public class Camera : Singleton<Camera>
         smoothLookAtTrans = null;
         if (isRestoreRotation)
         {
-			// Restores this singleton's own transform, which is not necessarily the Main camera's.
-			transform.rotation = originRotation;
+			Main.transform.rotation = originRotation;
         }
     }
 
