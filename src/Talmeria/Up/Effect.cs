@@ -24,9 +24,7 @@ public class Effect : Singleton<Effect>
 				camera2D_.farClipPlane = 100;
                 camera2D_.clearFlags = CameraClearFlags.Depth;
 				camera2D_.renderingPath = RenderingPath.Forward;
-                // NameToLayer gives a layer index, not a bit mask; this value is assigned to
-                // cullingMask as it stands.
-                camera2D_.cullingMask = LayerMask.NameToLayer("Effect2D");
+                camera2D_.cullingMask = 1 << LayerMask.NameToLayer("Effect2D");
                 transform.position = EFFECT_CAMERA_2D_POS;
 
                 tag = Tags.GetTagStr(Tags.Tag.EffectCamera2D);
@@ -78,7 +76,7 @@ public class Effect : Singleton<Effect>
                 camera3D_.farClipPlane = mCamera.farClipPlane;
                 camera3D_.clearFlags = CameraClearFlags.Depth;
                 camera3D_.renderingPath = RenderingPath.Forward;
-                camera3D_.cullingMask = LayerMask.NameToLayer("Effect3D");
+                camera3D_.cullingMask = 1 << LayerMask.NameToLayer("Effect3D");
             }
             return camera3D_;
         }
