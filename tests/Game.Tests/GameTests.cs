@@ -59,6 +59,23 @@ public class GameTests
     }
 
     [Fact]
+    public void AHeadLookTurnsItsLaterSegmentsWhileTheFirstIsHeldStill()
+    {
+        Env.Start();
+        Transform body = new GameObject("body").transform, neck = new GameObject("neck").transform, eye = new GameObject("eye").transform, nub = new GameObject("nub").transform;
+        neck.parent = eye.parent = nub.parent = body;
+        nub.position = Vector3.forward;
+        HeadLook look = body.gameObject.AddComponent<HeadLook>();
+        look.headNub = nub;
+        look.target = new Vector3(100f, 0f, 100f);
+        look.segments = new[] { new BendingSegment { firstTransform = neck, lastTransform = neck }, new BendingSegment { firstTransform = eye, lastTransform = eye } };
+        look.SetMaxBlendingAngle(0f, 0f);
+        Env.Frames(30);
+        Assert.True(neck.rotation == Quaternion.identity);
+        Assert.True(eye.forward.x > 0.1f);
+    }
+
+    [Fact]
     public void CoinsPayAndSevenLettersMakeTheNextTouchADunk()
     {
         Env.Game("BT_ChallengeMode");

@@ -273,7 +273,7 @@ namespace Talmeria.Up
 					}
 					
 					if(angleH == 0 && angleV == 0 && Mathf.Abs(segment.angleH) < 0.001f && Mathf.Abs(segment.angleV) < 0.001f)
-						return;
+						continue;
 					else if(Mathf.Abs(segment.angleH) / segment.angleH != Mathf.Abs(angleH) / angleH && Mathf.Abs(orgAngleH) > 160){
 						angleH = segment.angleH;
 					}
