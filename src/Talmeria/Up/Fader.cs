@@ -93,6 +93,7 @@ namespace Talmeria.Up
 			for(int y = 0; y < TEXTURE_SIZE; y++)
 				for(int x = 0; x < TEXTURE_SIZE; x++)
 					texture.SetPixel(x, y, color);
+			texture.Apply(false);
 			colorMap.Add(color, texture);
 			return texture;
 		}
