@@ -75,6 +75,23 @@ public class GameTests
         Assert.True(eye.forward.x > 0.1f);
     }
 
+    class FadeChain : IFaderEvent
+    {
+        public int outs;
+        public void OnFadeIn(object p) { Singleton<Fader>.Instance.StartFadeOut(this, null, 0.2f, Fader.ColorType.WHITE); }
+        public void OnFadeOut(object p) { if (++outs == 1) Singleton<Fader>.Instance.StartFadeOut(this, null, 0.2f); }
+    }
+
+    [Fact]
+    public void AFadeStartedAsAFadeEndsRunsToItsOwnEnd()
+    {
+        Env.Start();
+        FadeChain chain = new FadeChain();
+        Singleton<Fader>.Instance.StartFadeIn(chain, null, 0.2f);
+        Env.Frames(60);
+        Assert.Equal(2, chain.outs);
+    }
+
     [Fact]
     public void CoinsPayAndSevenLettersMakeTheNextTouchADunk()
     {

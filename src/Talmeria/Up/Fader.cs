@@ -45,14 +45,11 @@ namespace Talmeria.Up
 			if(completed) {
 				switch(curState) {
 				case FadeState.FADE_STATE_FADEIN:
+					curState = FadeState.FADE_STATE_NOTHING;
 					if(callbackTarget != null)
 						callbackTarget.OnFadeIn(callbackParameter);
-					curState = FadeState.FADE_STATE_NOTHING;
 					break;
 				case FadeState.FADE_STATE_FADEOUT:
-					if(callbackTarget != null)
-						callbackTarget.OnFadeOut(callbackParameter);
-					
 					if(curState == FadeState.FADE_STATE_FADEOUT)
 					{
 						if(isKeepColor)
@@ -60,6 +57,9 @@ namespace Talmeria.Up
 						else
 							curState = FadeState.FADE_STATE_NOTHING;
 					}
+					
+					if(callbackTarget != null)
+						callbackTarget.OnFadeOut(callbackParameter);
 					break;
 				}
 				completed = false;
