@@ -10,7 +10,7 @@ namespace Talmeria.Up
 		void Start()
 		{
 			Mesh mesh = GetComponent<MeshFilter>().mesh;
-			mesh.bounds = new Bounds(this.transform.position + adjustCenter, Vector3.one * meshBoundsSize);
+			mesh.bounds = new Bounds(adjustCenter, Vector3.one * meshBoundsSize);
 		}
 	}
 }
