@@ -68,9 +68,9 @@ namespace Talmeria.Up
 			}
 			set
 			{
-				globalResponsiveness = value;
 				if(globalResponsiveness != value)
 					applyGlobalResponsiveness = 0f;
+				globalResponsiveness = value;
 				for(int i = 0; i < segments.Length; i++)
 					segments[i].adjustedForRespons = (segments[i].responsiveness + applyGlobalResponsiveness) * applyGlobalResponsiveness;
 			}
