@@ -11,7 +11,8 @@ public class LookAtObject : UpBehaviour {
   void Update() {
     if(lookAtTarget) {
       Vector3 targetPos = lookAtTarget.transform.position;
-      targetPos.y = transform.position.y;
+      if(isStaticY)
+        targetPos.y = transform.position.y;
 
       transform.LookAt(targetPos, upVector);
       transform.localEulerAngles += rotationAdjust;
