@@ -14,6 +14,7 @@ public class ScreenShot : UpBehaviour
 
 	public void ClearScreenShot()
 	{
+		Destroy( screenShot );
 		screenShot = null;
 	}
 
@@ -33,6 +34,7 @@ public class ScreenShot : UpBehaviour
 
 	protected void CaptureScreen()
 	{
+		Destroy( screenShot );
 		screenShot = null;
 		screenShot = new Texture2D( (int)rc.width, (int)rc.height, TextureFormat.RGB24, false );
 		screenShot.ReadPixels( rc, 0, 0, false );
