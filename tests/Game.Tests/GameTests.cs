@@ -46,6 +46,53 @@ public class GameTests
     static float Flat(Vector3 v) { v.y = 0f; return v.magnitude; }
 
     [Fact]
+    public void ASmoothLookAtTurnsTheCameraAndItsOffTurnsItBack()
+    {
+        Env.Game("BT_ChallengeMode");
+        Transform cam = UnityEngine.Camera.main.transform;
+        Quaternion start = cam.rotation;
+        Singleton<Talmeria.Up.Camera>.Instance.SmoothLookAt(cam.position + cam.right * 100f, 5f);
+        Env.Frames(10);
+        Assert.True(cam.rotation != start);
+        Singleton<Talmeria.Up.Camera>.Instance.SmoothLookAtOff();
+        Assert.True(cam.rotation == start);
+    }
+
+    [Fact]
+    public void AHeadLookTurnsItsLaterSegmentsWhileTheFirstIsHeldStill()
+    {
+        Env.Start();
+        Transform body = new GameObject("body").transform, neck = new GameObject("neck").transform, eye = new GameObject("eye").transform, nub = new GameObject("nub").transform;
+        neck.parent = eye.parent = nub.parent = body;
+        nub.position = Vector3.forward;
+        HeadLook look = body.gameObject.AddComponent<HeadLook>();
+        look.headNub = nub;
+        look.target = new Vector3(100f, 0f, 100f);
+        look.segments = new[] { new BendingSegment { firstTransform = neck, lastTransform = neck }, new BendingSegment { firstTransform = eye, lastTransform = eye } };
+        look.SetMaxBlendingAngle(0f, 0f);
+        Env.Frames(30);
+        Assert.True(neck.rotation == Quaternion.identity);
+        Assert.True(eye.forward.x > 0.1f);
+    }
+
+    class FadeChain : IFaderEvent
+    {
+        public int outs;
+        public void OnFadeIn(object p) { Singleton<Fader>.Instance.StartFadeOut(this, null, 0.2f, Fader.ColorType.WHITE); }
+        public void OnFadeOut(object p) { if (++outs == 1) Singleton<Fader>.Instance.StartFadeOut(this, null, 0.2f); }
+    }
+
+    [Fact]
+    public void AFadeStartedAsAFadeEndsRunsToItsOwnEnd()
+    {
+        Env.Start();
+        FadeChain chain = new FadeChain();
+        Singleton<Fader>.Instance.StartFadeIn(chain, null, 0.2f);
+        Env.Frames(60);
+        Assert.Equal(2, chain.outs);
+    }
+
+    [Fact]
     public void CoinsPayAndSevenLettersMakeTheNextTouchADunk()
     {
         Env.Game("BT_ChallengeMode");
