@@ -290,7 +290,7 @@ public class Ball : MonoBehaviour
                 CoinManager.Instance.CollectionReserve(collider.gameObject);
                 return;
             }
-            else if ("Bone" != name.Remove(4))
+            else if (!name.StartsWith("Bone"))
             {
                 collisionName.Add(collider.transform.name);
 
@@ -454,7 +454,7 @@ public class Ball : MonoBehaviour
         FxActive(false);
 
         // Unlike the trigger path, entries added here are checked for duplicates.
-        if ("Bone" != name.Remove(4))
+        if (!name.StartsWith("Bone"))
         {
             if (false == collisionName.Contains(collision.transform.name))
             {

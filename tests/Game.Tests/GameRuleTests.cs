@@ -19,6 +19,18 @@ public class GameRuleTests
     }
 
     [Fact]
+    public void ContactsWithCollidersOfShortNamesAreRecorded()
+    {
+        Env.Game("BT_ChallengeMode");
+        foreach (string name in new[] { "Rim", "Pad" }) new GameObject(name).AddComponent<BoxCollider>();
+        Ball ball = Env.Shoot(100, 160);
+        Env.Peak(ball);
+        // the first contact comes as a trigger and hands the ball to physics; the second as a collision
+        Env.Do("hit ball Rim", "hit ball Pad");
+        Assert.Equal(new[] { "Rim", "Pad" }, ball.collisionName);
+    }
+
+    [Fact]
     public void TimeAttackFeverAddsFiveSecondsAMissEndsItAndALastShotGoesOnOnlyWhenClean()
     {
         Env.Game("BT_TimeAttackMode");
