@@ -72,17 +72,20 @@ public class ChaAnimationEvent : MonoBehaviour {
 			}
 			else
 			{
-				for(int count = 0; count < ani["shot_dunk01"].clip.events.Length; ++count)
+				// events hands out a copy: the times are set on it and the copy is put back.
+				AnimationEvent[] events = ani["shot_dunk01"].clip.events;
+				for(int count = 0; count < events.Length; ++count)
 				{
-					if(string.Compare(ani["shot_dunk01"].clip.events[count].functionName, "DunkEffect") == 0)
+					if(string.Compare(events[count].functionName, "DunkEffect") == 0)
 					{
-						ani["shot_dunk01"].clip.events[count].time = (float)data.DUNK_FX_TIME_1; 
+						events[count].time = (float)data.DUNK_FX_TIME_1; 
 					}
-					else if(string.Compare(ani["shot_dunk01"].clip.events[count].functionName, "DunkEnd") == 0)
+					else if(string.Compare(events[count].functionName, "DunkEnd") == 0)
 					{
-						ani["shot_dunk01"].clip.events[count].time = (float)data.DUNK_END_TIME_1;
+						events[count].time = (float)data.DUNK_END_TIME_1;
 					}
 				}
+				ani["shot_dunk01"].clip.events = events;
 			}
 			
 			if(ani["shot_dunk02"].clip.events.Length <= 0)
@@ -99,17 +102,19 @@ public class ChaAnimationEvent : MonoBehaviour {
 			}
 			else
 			{
-				for(int count = 0; count < ani["shot_dunk02"].clip.events.Length; ++count)
+				AnimationEvent[] events = ani["shot_dunk02"].clip.events;
+				for(int count = 0; count < events.Length; ++count)
 				{
-					if(string.Compare(ani["shot_dunk02"].clip.events[count].functionName, "DunkEffect") == 0)
+					if(string.Compare(events[count].functionName, "DunkEffect") == 0)
 					{
-						ani["shot_dunk02"].clip.events[count].time = (float)data.DUNK_FX_TIME_2; 
+						events[count].time = (float)data.DUNK_FX_TIME_2; 
 					}
-					else if(string.Compare(ani["shot_dunk02"].clip.events[count].functionName, "DunkEnd") == 0)
+					else if(string.Compare(events[count].functionName, "DunkEnd") == 0)
 					{
-						ani["shot_dunk02"].clip.events[count].time = (float)data.DUNK_END_TIME_2;
+						events[count].time = (float)data.DUNK_END_TIME_2;
 					}
 				}
+				ani["shot_dunk02"].clip.events = events;
 			}
 			
 			if(ani["shot_dunk03"].clip.events.Length <= 0)
@@ -126,17 +131,19 @@ public class ChaAnimationEvent : MonoBehaviour {
 			}
 			else
 			{
-				for(int count = 0; count < ani["shot_dunk03"].clip.events.Length; ++count)
+				AnimationEvent[] events = ani["shot_dunk03"].clip.events;
+				for(int count = 0; count < events.Length; ++count)
 				{
-					if(string.Compare(ani["shot_dunk03"].clip.events[count].functionName, "DunkEffect") == 0)
+					if(string.Compare(events[count].functionName, "DunkEffect") == 0)
 					{
-						ani["shot_dunk03"].clip.events[count].time = (float)data.DUNK_FX_TIME_3; 
+						events[count].time = (float)data.DUNK_FX_TIME_3; 
 					}
-					else if(string.Compare(ani["shot_dunk03"].clip.events[count].functionName, "DunkEnd") == 0)
+					else if(string.Compare(events[count].functionName, "DunkEnd") == 0)
 					{
-						ani["shot_dunk03"].clip.events[count].time = (float)data.DUNK_END_TIME_3;
+						events[count].time = (float)data.DUNK_END_TIME_3;
 					}
 				}
+				ani["shot_dunk03"].clip.events = events;
 			}
 		}
 		else

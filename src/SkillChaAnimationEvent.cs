@@ -26,13 +26,16 @@ public class SkillChaAnimationEvent : MonoBehaviour
 				_evt2.functionName = "SkillDunkEnd";
 				_anim["alley-oop_01"].clip.AddEvent(_evt2);
 			} else {
-				for (int num = 0; num < _anim["alley-oop_01"].clip.events.Length; num++) {
-					if (string.Compare (_anim ["alley-oop_01"].clip.events [num].functionName, "DunkEffect") == 0) {
-						_anim["alley-oop_01"].clip.events[num].time = (float)_data.DUNK_FX_TIME_1;
-					} else if (string.Compare (_anim ["alley-oop_01"].clip.events [num].functionName, "SkillDunkEnd") == 0) {
-						_anim["alley-oop_01"].clip.events[num].time = (float)_data.DUNK_END_TIME_1;
+				// events hands out a copy: the times are set on it and the copy is put back.
+				AnimationEvent[] _events = _anim["alley-oop_01"].clip.events;
+				for (int num = 0; num < _events.Length; num++) {
+					if (string.Compare (_events [num].functionName, "DunkEffect") == 0) {
+						_events[num].time = (float)_data.DUNK_FX_TIME_1;
+					} else if (string.Compare (_events [num].functionName, "SkillDunkEnd") == 0) {
+						_events[num].time = (float)_data.DUNK_END_TIME_1;
 					}
 				} 
+				_anim["alley-oop_01"].clip.events = _events;
 			}
 
 			if (0 >= _anim ["alley-oop_02"].clip.events.Length) {
@@ -46,13 +49,15 @@ public class SkillChaAnimationEvent : MonoBehaviour
 				_evt2.functionName = "SkillDunkEnd";
 				_anim["alley-oop_02"].clip.AddEvent(_evt2);
 			} else {
-				for (int num = 0; num < _anim["alley-oop_02"].clip.events.Length; num++) {
-					if (string.Compare (_anim ["alley-oop_02"].clip.events [num].functionName, "DunkEffect") == 0) {
-						_anim["alley-oop_02"].clip.events[num].time = (float)_data.DUNK_FX_TIME_2;
-					} else if (string.Compare (_anim ["alley-oop_02"].clip.events [num].functionName, "SkillDunkEnd") == 0) {
-						_anim["alley-oop_02"].clip.events[num].time = (float)_data.DUNK_END_TIME_2;
+				AnimationEvent[] _events = _anim["alley-oop_02"].clip.events;
+				for (int num = 0; num < _events.Length; num++) {
+					if (string.Compare (_events [num].functionName, "DunkEffect") == 0) {
+						_events[num].time = (float)_data.DUNK_FX_TIME_2;
+					} else if (string.Compare (_events [num].functionName, "SkillDunkEnd") == 0) {
+						_events[num].time = (float)_data.DUNK_END_TIME_2;
 					}
 				} 
+				_anim["alley-oop_02"].clip.events = _events;
 			}
 		}
 	}

@@ -137,6 +137,27 @@ public class GameTests
     }
 
     [Fact]
+    public void TheTablesDunkTimesReachClipsThatAlreadyHoldDunkEvents()
+    {
+        Env.Menu();
+        // the clips (assets shared by every copy) already hold the dunk events, at other times
+        AssetBundleManager bundle = Singleton<AssetBundleManager>.Instance;
+        Animation cha = bundle.AssetInstantiate("character", "character_001").GetComponent<Animation>();
+        Animation helper = bundle.AssetInstantiate("skillcharacter", "center_male").GetComponent<Animation>();
+        string[] chaClips = { "shot_dunk01", "shot_dunk02", "shot_dunk03" }, helperClips = { "alley-oop_01", "alley-oop_02" };
+        foreach (string c in chaClips) cha[c].clip.events = Events("DunkEnd");
+        foreach (string c in helperClips) helper[c].clip.events = Events("SkillDunkEnd");
+        Env.Play("BT_ChallengeMode");
+        foreach (string c in chaClips) Assert.Equal(new[] { 0.8f, 1.5f }, cha[c].clip.events.Take(2).Select(e => e.time));
+        foreach (string c in helperClips) Assert.Equal(new[] { 0.9f, 1.6f }, helper[c].clip.events.Select(e => e.time));
+    }
+
+    static AnimationEvent[] Events(string end)
+    {
+        return new[] { new AnimationEvent { time = 0.5f, functionName = "DunkEffect" }, new AnimationEvent { time = 2f, functionName = end } };
+    }
+
+    [Fact]
     public void TimeAttackRunsSixtySecondsFromTheFirstTouchToItsLastShot()
     {
         Env.Game("BT_TimeAttackMode");
