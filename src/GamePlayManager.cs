@@ -676,8 +676,8 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
                     CanCountDown1 = true;
                     // RealTime.time is used because Time.timeScale is 0 here, so scaled time would
                     // never advance. With a start of 10.0 the deadline is 12.0: "2" shows while
-                    // more than 1s is left, "1" shows in (0, 1], and play resumes once it is past
-                    // 12.0.
+                    // more than 1s is left, "1" shows at 1s or less, and play resumes once it is
+                    // past 12.0.
                     countDownTime = RealTime.time + 2.0f;
                 }
             }
@@ -1018,20 +1018,18 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
     {
         if (CanCountDown2)
         {
-            // If a frame arrives with 1s or less already left, this branch never fires and
-            // CanCountDown2 stays true. The "1" phase is then held back until a frame sees more
-            // than 1s left, which cannot happen once the deadline has passed.
+            // A first frame that arrives with 1s or less left (the app was in the background)
+            // skips the "2" and goes on to the "1".
             if (countDownTime - RealTime.time > 1.0f)
             {
                 Talmeria.Up.Singleton<GameUIManager>.Instance.PauseActive(false, true);
                 Talmeria.Up.Singleton<GameUIManager>.Instance.PauseCountDown("2");
-
-                CanCountDown2 = false;
             }
+            CanCountDown2 = false;
         }
         else if (CanCountDown1)
         {
-            if (countDownTime - RealTime.time > 0.0f && countDownTime - RealTime.time <= 1.0f)
+            if (countDownTime - RealTime.time <= 1.0f)
             {
                 Talmeria.Up.Singleton<GameUIManager>.Instance.PauseActive(false, true);
                 Talmeria.Up.Singleton<GameUIManager>.Instance.PauseCountDown("1");

@@ -222,6 +222,23 @@ public class GameTests
     }
 
     [Fact]
+    public void AResumeCountdownThatALongFrameSkipsStillResumes()
+    {
+        Env.Game("BT_ChallengeMode");
+        // the frame after the resume tap comes 1.5 s or 3 s late (the app was in the background)
+        foreach (float late in new[] { 1.5f, 3f })
+        {
+            Env.Do("tap " + Main + "BT_Pause");
+            Engine.FrameStep = late;
+            Env.Do("tap UI Root_Game/Panel_Pause/BT_PauseResume");
+            Engine.FrameStep = 1f / 30f;
+            Env.Frames(40);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(Env.Shown("UI Root_Game/Panel_PauseCountDown"));
+        }
+    }
+
+    [Fact]
     public void SkillPointsEarnAHelperAlleyOopThatPays()
     {
         Env.Game("BT_ChallengeMode");
