@@ -179,6 +179,10 @@ public class PoloSpline {
     /// BeginSpline must have been called first, because u, n, d and cvs are set only there.
     /// </summary>
     public Vector3 GetPoint(float weight) {
+        // Weight 1 is the end knot, where Blend's half-open test leaves every basis 0: the curve ends on the
+        // last control point, as in BSpline.
+        if (weight >= 1f)
+            return cvs[n];
         return ComputePoint(u, n, d, (r * increment) * weight, cvs);
     }
 

@@ -31,6 +31,15 @@ public class GameRuleTests
     }
 
     [Fact]
+    public void AShotThatTouchesNothingEndsOnTheEndOfItsCurve()
+    {
+        Env.Game("BT_ChallengeMode");
+        Ball ball = Env.Shoot(40, 40);
+        Env.Frames(120);
+        Assert.Equal(ball.shootSpline.cvs[2], ball.transform.position);
+    }
+
+    [Fact]
     public void TimeAttackFeverAddsFiveSecondsAMissEndsItAndALastShotGoesOnOnlyWhenClean()
     {
         Env.Game("BT_TimeAttackMode");
