@@ -31,9 +31,11 @@ public class BezierCurve : MonoBehaviour {
 	}
 	
 	public Vector3 GetVelocity(float t) {
-		// Uses the first four points only. Subtracting position keeps direction and drops the
-		// offset.
-		return transform.TransformPoint(Bezier.GetFirstDerivative(points[0], points[1], points[2], points[3], t)) - transform.position;
+		// The curve GetPoint uses for t (the last one at t >= 1). Subtracting position keeps
+		// direction and drops the offset.
+		int i = t >= 1f ? points.Length - 4 : (int)(Mathf.Clamp01(t) * CurveCount) * 3;
+		t = t >= 1f ? 1f : Mathf.Clamp01(t) * CurveCount - i / 3;
+		return transform.TransformPoint(Bezier.GetFirstDerivative(points[i], points[i + 1], points[i + 2], points[i + 3], t)) - transform.position;
 	}
 	public Vector3 GetDirection(float t) {
 		return GetVelocity(t).normalized;
