@@ -2,7 +2,8 @@ using UnityEngine;
 using Talmeria.Up;
 
 /// <summary>
-/// Shows this object only while the saved coin count is at least 100, and hides it below that.
+/// Shows its children only while the saved coin count is at least 100, and hides them below that.
+/// This object stays active: an inactive object gets no Update and could not show them again.
 /// </summary>
 public class RandomBoxAgainActive : MonoBehaviour {
 
@@ -13,18 +14,21 @@ public class RandomBoxAgainActive : MonoBehaviour {
 	
 	void Update () 
 	{
-		if (Singleton<FileGameData>.Instance.coin >= 100)
+		foreach (Transform child in transform)
 		{
-			if (gameObject.activeSelf == false)
+			if (Singleton<FileGameData>.Instance.coin >= 100)
 			{
-				gameObject.SetActive (true);
+				if (child.gameObject.activeSelf == false)
+				{
+					child.gameObject.SetActive (true);
+				}
 			}
-		}
-		else
-		{
-			if (gameObject.activeSelf == true)
+			else
 			{
-				gameObject.SetActive (false);
+				if (child.gameObject.activeSelf == true)
+				{
+					child.gameObject.SetActive (false);
+				}
 			}
 		}
 	}

@@ -289,7 +289,7 @@ public class GameTests
         BallTableData.Data drawn = Enumerable.Range(0, table.Count()).Select(i => table.GetData(i)).Single(d => d.NAME == Env.Label(Prize + "BallResultPanel/Label"));
         Assert.Equal(50, Singleton<FileGameData>.Instance.coin);
         Assert.Contains(drawn.FILENAME, Singleton<FileGameData>.Instance.ownBallList);
-        Assert.False(Env.Shown(Prize + "BallResultPanel/BT_ReTry"));
+        Assert.False(Env.Shown(Prize + "BallResultPanel/ReTry/BT_ReTry"));
 
         Env.Do("tap " + Prize + "BallResultPanel/BT_Select");
         Assert.False(Env.Shown("UI Root_Game/Panel_Prize"));
@@ -298,6 +298,13 @@ public class GameTests
         Assert.Equal(drawn.FILENAME, Singleton<ChaManager>.Instance.ballAniBone.transform.GetChild(0).name);
         Singleton<FileGameData>.Instance.Load();
         Assert.Equal(drawn.FILENAME, Singleton<FileGameData>.Instance.currentBall);
+
+        // coins earned again: the next box leaves 100 and its retry shows again
+        Singleton<FileGameData>.Instance.coin = 200;
+        Env.Frames(1);
+        Env.Do("tap " + End + "SpriteBar2", "tap " + Prize + "SelectPanel/BT_BallBox");
+        Env.Frames(80);
+        Assert.True(Env.Shown(Prize + "BallResultPanel/ReTry/BT_ReTry"));
     }
 
     [Fact]
