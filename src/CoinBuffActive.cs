@@ -13,19 +13,23 @@ public class CoinBuffActive : MonoBehaviour {
 	void Update () 
 	{
 
-		// Shows this object only while the coin increase buff is on, checking every frame.
-		if(Singleton<FileGameData>.Instance.coinIncreaseBuff)
+		// Shows its children only while the coin increase buff is on, checking every frame. This
+		// object stays active: an inactive object gets no Update and could not show them again.
+		foreach (Transform child in transform)
 		{
-			if(!gameObject.activeSelf)
+			if(Singleton<FileGameData>.Instance.coinIncreaseBuff)
 			{
-				gameObject.SetActive(true);
+				if(!child.gameObject.activeSelf)
+				{
+					child.gameObject.SetActive(true);
+				}
 			}
-		}
-		else
-		{
-			if(gameObject.activeSelf)
+			else
 			{
-				gameObject.SetActive(false);
+				if(child.gameObject.activeSelf)
+				{
+					child.gameObject.SetActive(false);
+				}
 			}
 		}
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 using Talmeria.Up;
 
 /// <summary>
-/// Mirrors FileGameData.windBreakBuff by showing or hiding this object each frame.
+/// Mirrors FileGameData.windBreakBuff by showing or hiding this object's children each frame.
 /// </summary>
 public class WindBuffActive : MonoBehaviour {
 
@@ -13,21 +13,24 @@ public class WindBuffActive : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Once deactivated this object gets no further Update calls, so something else must
-		// re-enable it.
-		if( FileGameData.Instance.windBreakBuff )
-        {
-			if( this.gameObject.activeSelf == false )
-            {
-				this.gameObject.SetActive(true);
+		// The children are shown or hidden, not this object: once deactivated it would get no
+		// further Update calls to show them again.
+		foreach (Transform child in transform)
+		{
+			if( FileGameData.Instance.windBreakBuff )
+	        {
+				if( child.gameObject.activeSelf == false )
+	            {
+					child.gameObject.SetActive(true);
+				}
 			}
+	        else
+	        {
+				if( child.gameObject.activeSelf == true )
+	            {
+					child.gameObject.SetActive(false);
+				}
+	        }
 		}
-        else
-        {
-			if( this.gameObject.activeSelf == true )
-            {
-				this.gameObject.SetActive(false);
-			}
-        }
 	}
 }
