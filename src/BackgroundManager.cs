@@ -40,7 +40,7 @@ public class BackgroundManager : Singleton<BackgroundManager>
         }
 
         dunkEffect = AssetBundleManager.Instance.AssetInstantiate("background", "DunkEffect_01");
-        if (null != dunkEffect)
+        if (null != dunkEffect && null != ballStandObj)
         {
             ringObj = ballStandObj.transform.FindChild("ballstand_03").gameObject;
             dunkEffect.transform.parent = ringObj.transform;

@@ -70,16 +70,16 @@ public class SkillChaAnimationEvent : MonoBehaviour
 				return;
 			}
 
+			if (null == Talmeria.Up.Singleton<ChaManager>.Instance.skillChaObj) {
+				return;
+			}
+
 			Animation _anim = Talmeria.Up.Singleton<ChaManager>.Instance.skillChaObj.GetComponent<Animation>();
 			if (null == _anim) {
 				return;
 			}
 			
 			if (!Talmeria.Up.Singleton<DataManager>.CheckInstance ()) {
-				return;
-			}
-			
-			if (null == Talmeria.Up.Singleton<ChaManager>.Instance.skillChaObj) {
 				return;
 			}
 			
