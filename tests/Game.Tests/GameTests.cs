@@ -184,6 +184,27 @@ public class GameTests
     }
 
     [Fact]
+    public void TheTablesDunkTimesReachClipsThatAlreadyHoldDunkEvents()
+    {
+        Env.Menu();
+        // the clips (assets shared by every copy) already hold the dunk events, at other times
+        AssetBundleManager bundle = Singleton<AssetBundleManager>.Instance;
+        Animation cha = bundle.AssetInstantiate("character", "character_001").GetComponent<Animation>();
+        Animation helper = bundle.AssetInstantiate("skillcharacter", "center_male").GetComponent<Animation>();
+        string[] chaClips = { "shot_dunk01", "shot_dunk02", "shot_dunk03" }, helperClips = { "alley-oop_01", "alley-oop_02" };
+        foreach (string c in chaClips) cha[c].clip.events = Events("DunkEnd");
+        foreach (string c in helperClips) helper[c].clip.events = Events("SkillDunkEnd");
+        Env.Play("BT_ChallengeMode");
+        foreach (string c in chaClips) Assert.Equal(new[] { 0.8f, 1.5f }, cha[c].clip.events.Take(2).Select(e => e.time));
+        foreach (string c in helperClips) Assert.Equal(new[] { 0.9f, 1.6f }, helper[c].clip.events.Select(e => e.time));
+    }
+
+    static AnimationEvent[] Events(string end)
+    {
+        return new[] { new AnimationEvent { time = 0.5f, functionName = "DunkEffect" }, new AnimationEvent { time = 2f, functionName = end } };
+    }
+
+    [Fact]
     public void TimeAttackRunsSixtySecondsFromTheFirstTouchToItsLastShot()
     {
         Env.Game("BT_TimeAttackMode");
@@ -248,6 +269,23 @@ public class GameTests
     }
 
     [Fact]
+    public void AResumeCountdownThatALongFrameSkipsStillResumes()
+    {
+        Env.Game("BT_ChallengeMode");
+        // the frame after the resume tap comes 1.5 s or 3 s late (the app was in the background)
+        foreach (float late in new[] { 1.5f, 3f })
+        {
+            Env.Do("tap " + Main + "BT_Pause");
+            Engine.FrameStep = late;
+            Env.Do("tap UI Root_Game/Panel_Pause/BT_PauseResume");
+            Engine.FrameStep = 1f / 30f;
+            Env.Frames(40);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(Env.Shown("UI Root_Game/Panel_PauseCountDown"));
+        }
+    }
+
+    [Fact]
     public void SkillPointsEarnAHelperAlleyOopThatPays()
     {
         Env.Game("BT_ChallengeMode");
@@ -298,7 +336,7 @@ public class GameTests
         BallTableData.Data drawn = Enumerable.Range(0, table.Count()).Select(i => table.GetData(i)).Single(d => d.NAME == Env.Label(Prize + "BallResultPanel/Label"));
         Assert.Equal(50, Singleton<FileGameData>.Instance.coin);
         Assert.Contains(drawn.FILENAME, Singleton<FileGameData>.Instance.ownBallList);
-        Assert.False(Env.Shown(Prize + "BallResultPanel/BT_ReTry"));
+        Assert.False(Env.Shown(Prize + "BallResultPanel/ReTry/BT_ReTry"));
 
         Env.Do("tap " + Prize + "BallResultPanel/BT_Select");
         Assert.False(Env.Shown("UI Root_Game/Panel_Prize"));
@@ -307,6 +345,13 @@ public class GameTests
         Assert.Equal(drawn.FILENAME, Singleton<ChaManager>.Instance.ballAniBone.transform.GetChild(0).name);
         Singleton<FileGameData>.Instance.Load();
         Assert.Equal(drawn.FILENAME, Singleton<FileGameData>.Instance.currentBall);
+
+        // coins earned again: the next box leaves 100 and its retry shows again
+        Singleton<FileGameData>.Instance.coin = 200;
+        Env.Frames(1);
+        Env.Do("tap " + End + "SpriteBar2", "tap " + Prize + "SelectPanel/BT_BallBox");
+        Env.Frames(80);
+        Assert.True(Env.Shown(Prize + "BallResultPanel/ReTry/BT_ReTry"));
     }
 
     [Fact]
