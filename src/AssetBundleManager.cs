@@ -443,12 +443,12 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
         if (null == go)
             return;
 
-        Renderer[] returns = go.GetComponentsInChildren<Renderer>(true);
-        if (null != returns)
+        Renderer[] renderers = go.GetComponentsInChildren<Renderer>(true);
+        if (null != renderers)
         {
-            for (int n = 0; n < returns.Length; ++n)
+            for (int n = 0; n < renderers.Length; ++n)
             {
-                Material[] mts = returns[n].sharedMaterials;
+                Material[] mts = renderers[n].sharedMaterials;
                 if (null != mts)
                 {
                     for (int nm = 0; nm < mts.Length; ++nm)
@@ -459,7 +459,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
                             Shader cur = Shader.Find(name);
                             if (null != cur)
                             {
-                                returns[n].sharedMaterials[nm].shader = cur;
+                                renderers[n].sharedMaterials[nm].shader = cur;
                             }
                         }
                     }
