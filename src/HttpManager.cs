@@ -181,13 +181,13 @@ public class HttpManager : Talmeria.Up.Singleton<HttpManager>
 
         string tStrUDID = SystemInfo.deviceUniqueIdentifier;
 
-        Auth testCS = new Auth();
-        testCS.token = string.Empty;
-        testCS.strUDID = tStrUDID;
+        Auth request = new Auth();
+        request.token = string.Empty;
+        request.strUDID = tStrUDID;
 
         Send_Packet container = new Send_Packet();
-        container.area = testCS.header.ToString();
-        container.data = testCS;
+        container.area = request.header.ToString();
+        container.data = request;
 
         Talmeria.Up.Singleton<SendList>.Instance.Add(container);
         m_CanSendToken = false;
@@ -198,12 +198,12 @@ public class HttpManager : Talmeria.Up.Singleton<HttpManager>
         if (string.IsNullOrEmpty(m_token))
             return;
 
-        GetRankList testCS = new GetRankList();
-        testCS.token = m_token;
+        GetRankList request = new GetRankList();
+        request.token = m_token;
 
         Send_Packet container = new Send_Packet();
-        container.area = testCS.header.ToString();
-        container.data = testCS;
+        container.area = request.header.ToString();
+        container.data = request;
 
         Talmeria.Up.Singleton<SendList>.Instance.Add(container);
     }
@@ -226,13 +226,13 @@ public class HttpManager : Talmeria.Up.Singleton<HttpManager>
 
         Debug.Log("GetNicknameSend");
 
-        GetNickname testCS = new GetNickname();
-        testCS.strUserID = strUserID;
-        testCS.token = m_token;
+        GetNickname request = new GetNickname();
+        request.strUserID = strUserID;
+        request.token = m_token;
 
         Send_Packet container = new Send_Packet();
-        container.area = testCS.header.ToString();
-        container.data = testCS;
+        container.area = request.header.ToString();
+        container.data = request;
 
         Talmeria.Up.Singleton<SendList>.Instance.Add(container);
         m_CanSendNickName = false;
@@ -248,14 +248,14 @@ public class HttpManager : Talmeria.Up.Singleton<HttpManager>
         if (0 == string.Compare(strUserID, "0"))
             return;
 
-        SetNickname testCS = new SetNickname();
-        testCS.strUserID = strUserID;
-        testCS.strNickname = nickname;
-        testCS.token = m_token;
+        SetNickname request = new SetNickname();
+        request.strUserID = strUserID;
+        request.strNickname = nickname;
+        request.token = m_token;
 
         Send_Packet container = new Send_Packet();
-        container.area = testCS.header.ToString();
-        container.data = testCS;
+        container.area = request.header.ToString();
+        container.data = request;
 
         Talmeria.Up.Singleton<SendList>.Instance.Add(container);
     }
@@ -268,13 +268,13 @@ public class HttpManager : Talmeria.Up.Singleton<HttpManager>
         if (!m_CanSendRank)
             return;
 
-        GetRank testCS = new GetRank();
-        testCS.token = m_token;
-        testCS.strNickname = m_nickName;
+        GetRank request = new GetRank();
+        request.token = m_token;
+        request.strNickname = m_nickName;
 
         Send_Packet container = new Send_Packet();
-        container.area = testCS.header.ToString();
-        container.data = testCS;
+        container.area = request.header.ToString();
+        container.data = request;
 
         Talmeria.Up.Singleton<SendList>.Instance.Add(container);
 
@@ -298,14 +298,14 @@ public class HttpManager : Talmeria.Up.Singleton<HttpManager>
             m_Score += score;
         }
 
-        SetRank testCS = new SetRank();
-        testCS.token = m_token;
-        testCS.strNickname = m_nickName;
-        testCS.score = m_Score;
+        SetRank request = new SetRank();
+        request.token = m_token;
+        request.strNickname = m_nickName;
+        request.score = m_Score;
 
         Send_Packet container = new Send_Packet();
-        container.area = testCS.header.ToString();
-        container.data = testCS;
+        container.area = request.header.ToString();
+        container.data = request;
 
         Talmeria.Up.Singleton<SendList>.Instance.Add(container);
     }
