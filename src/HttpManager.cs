@@ -179,11 +179,9 @@ public class HttpManager : Talmeria.Up.Singleton<HttpManager>
         if (!m_CanSendToken)
             return;
 
-        string tStrUDID = SystemInfo.deviceUniqueIdentifier;
-
         Auth request = new Auth();
         request.token = string.Empty;
-        request.strUDID = tStrUDID;
+        request.strUDID = SystemInfo.deviceUniqueIdentifier;
 
         Send_Packet container = new Send_Packet();
         container.area = request.header.ToString();
