@@ -431,8 +431,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
         {
             if (true == assetBundles[0].asset[i].Contains(bundlePath))
             {
-                Texture obj = (Texture)assetBundles[0].asset[i].LoadAsset(bundlePath);
-                return obj;
+                return (Texture)assetBundles[0].asset[i].LoadAsset(bundlePath);
             }
         }
         return null;

@@ -115,9 +115,7 @@ internal class SecurityManager
 			}
 			encrypted = ms.ToArray();
 		}
-		var result = Convert.ToBase64String(encrypted);
-
-		return result;
+		return Convert.ToBase64String(encrypted);
 	}
 
 	public string AES_decrypt( string Input )
@@ -135,8 +133,7 @@ internal class SecurityManager
 			decrypted = ms.ToArray();
 		}
 
-		var result = Encoding.UTF8.GetString(decrypted);
-		return result;
+		return Encoding.UTF8.GetString(decrypted);
 	}
 
 	public string EncryptString( string str )

@@ -175,7 +175,6 @@ public class UtilFile
 			Debug.Log("null == SecurityManager.Instance");
 		}
 
-		string result = SecurityManager.Instance.DecryptString(encryptString);
-		return result;
+		return SecurityManager.Instance.DecryptString(encryptString);
 	}
 }

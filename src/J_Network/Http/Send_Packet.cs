@@ -10,8 +10,7 @@ namespace J_Network.Http
 
         public string GetJson()
         {
-            string json = JsonMapper.ToJson(this);
-            return json;
+            return JsonMapper.ToJson(this);
         }
     }
 }
