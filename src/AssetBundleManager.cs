@@ -205,7 +205,6 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 
     IEnumerator Coroutine_PatchDownload()
     {
-        string savePath = GetPath();
         Debug.Log("DownLoad..." + downLoadList.Count);
 
         for (int i = 0; i < downLoadList.Count; ++i)

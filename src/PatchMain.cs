@@ -109,8 +109,6 @@ public class PatchMain : MonoBehaviour
 
         if (wwwText.Length > 0)
         {
-            DownLoadNode node = new DownLoadNode();
-
             if (marketVersion.CompareTo(wwwText) == 0)
             {
                 Talmeria.Up.Singleton<AssetBundleManager>.Instance.PatchVersionCheck();
