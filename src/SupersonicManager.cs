@@ -78,8 +78,7 @@ public class SupersonicManager : Singleton<SupersonicManager> {
     }
 
     void VideoAvailabilityChangedEvent(bool available) {
-        bool isAvailable = available;
-        Debug.Log("VideoAvailabilityChangedEvent : " + isAvailable);
+        Debug.Log("VideoAvailabilityChangedEvent : " + available);
     }
 
     void VideoStartEvent() {
