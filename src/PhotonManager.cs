@@ -285,10 +285,10 @@ public class PhotonManager : Singleton<PhotonManager> {
     public void OnPhotonRandomJoinFailed(object[] codeAndMsg) {
         UnityEngine.Debug.Log("OnPhotonRandomJoinFailed");
         // Walk around solution
-        string deviceID = UnityEngine.SystemInfo.deviceUniqueIdentifier + (UnityEngine.Time.deltaTime);
+        string roomName = UnityEngine.SystemInfo.deviceUniqueIdentifier + (UnityEngine.Time.deltaTime);
         RoomOptions options = new RoomOptions();
         options.maxPlayers = 2;
-        PhotonNetwork.CreateRoom(deviceID, options, TypedLobby.Default);
+        PhotonNetwork.CreateRoom(roomName, options, TypedLobby.Default);
     }
 
     public void OnReceivedRoomListUpdate() {
