@@ -298,9 +298,9 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
     /// <summary>
     /// Defaults to 100, which unlocks the achievement.
     /// </summary>
-    public static void ReportProgress(string achievementID, Callback callback, double ReportProgress = 100.0f)
+    public static void ReportProgress(string achievementID, Callback callback, double progress = 100.0f)
     {
-        Social.ReportProgress(achievementID, ReportProgress, success =>
+        Social.ReportProgress(achievementID, progress, success =>
         {
             // The callback may be null; the result is then dropped.
             if (callback != null)
