@@ -110,8 +110,8 @@ internal class SecurityManager
 		{
 			using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
 			{
-				var sw = Encoding.UTF8.GetBytes(Input);
-				cs.Write(sw, 0, sw.Length);
+				var bytes = Encoding.UTF8.GetBytes(Input);
+				cs.Write(bytes, 0, bytes.Length);
 			}
 			encrypted = ms.ToArray();
 		}
