@@ -205,7 +205,6 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 
     IEnumerator Coroutine_PatchDownload()
     {
-        string savePath = GetPath();
         Debug.Log("DownLoad..." + downLoadList.Count);
 
         for (int i = 0; i < downLoadList.Count; ++i)
@@ -431,8 +430,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
         {
             if (true == assetBundles[0].asset[i].Contains(bundlePath))
             {
-                Texture obj = (Texture)assetBundles[0].asset[i].LoadAsset(bundlePath);
-                return obj;
+                return (Texture)assetBundles[0].asset[i].LoadAsset(bundlePath);
             }
         }
         return null;
@@ -443,12 +441,12 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
         if (null == go)
             return;
 
-        Renderer[] returns = go.GetComponentsInChildren<Renderer>(true);
-        if (null != returns)
+        Renderer[] renderers = go.GetComponentsInChildren<Renderer>(true);
+        if (null != renderers)
         {
-            for (int n = 0; n < returns.Length; ++n)
+            for (int n = 0; n < renderers.Length; ++n)
             {
-                Material[] mts = returns[n].sharedMaterials;
+                Material[] mts = renderers[n].sharedMaterials;
                 if (null != mts)
                 {
                     for (int nm = 0; nm < mts.Length; ++nm)
@@ -459,7 +457,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
                             Shader cur = Shader.Find(name);
                             if (null != cur)
                             {
-                                returns[n].sharedMaterials[nm].shader = cur;
+                                renderers[n].sharedMaterials[nm].shader = cur;
                             }
                         }
                     }

@@ -110,14 +110,12 @@ internal class SecurityManager
 		{
 			using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
 			{
-				var sw = Encoding.UTF8.GetBytes(Input);
-				cs.Write(sw, 0, sw.Length);
+				var bytes = Encoding.UTF8.GetBytes(Input);
+				cs.Write(bytes, 0, bytes.Length);
 			}
 			encrypted = ms.ToArray();
 		}
-		var result = Convert.ToBase64String(encrypted);
-
-		return result;
+		return Convert.ToBase64String(encrypted);
 	}
 
 	public string AES_decrypt( string Input )
@@ -135,8 +133,7 @@ internal class SecurityManager
 			decrypted = ms.ToArray();
 		}
 
-		var result = Encoding.UTF8.GetString(decrypted);
-		return result;
+		return Encoding.UTF8.GetString(decrypted);
 	}
 
 	public string EncryptString( string str )
