@@ -85,13 +85,13 @@ public class WindManager : Talmeria.Up.Singleton<WindManager>
          
         // Equal weights for power levels 0 to 3, where level 0 is calm even with wind enabled, and
         // for the two directions.
-        float[] _random1 = { 25, 25, 25, 25 };
-        float[] _random2 = { 50, 50 };
+        float[] powerWeights = { 25, 25, 25, 25 };
+        float[] directionWeights = { 50, 50 };
 
-        int _select_int1 = Talmeria.Up.Util.RandomSwitch(_random1);
-        int _select_int2 = Talmeria.Up.Util.RandomSwitch(_random2);
+        int powerLevel = Talmeria.Up.Util.RandomSwitch(powerWeights);
+        int direction = Talmeria.Up.Util.RandomSwitch(directionWeights);
 
-        switch (_select_int1)
+        switch (powerLevel)
         {
             case 0:
                 wind.windPower = 0;
@@ -111,7 +111,7 @@ public class WindManager : Talmeria.Up.Singleton<WindManager>
                 break;
         }
 
-        switch (_select_int2)
+        switch (direction)
         {
             case 0:
                 wind.bFront = true;
