@@ -225,12 +225,6 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
             float speed = totalDistance / HighArcBallSetting.Instance.Speed;
             regenBall.speed = speed;
             regenBall.speedOrigin1 = speed;
-            // The x and z of v1 and v2 are cleared on local copies only and are not used
-            // afterwards.
-            v1.x = 0;
-            v1.z = 0;
-            v2.x = 0;
-            v2.z = 0;
             regenBall.step1 = speed * HighArcBallSetting.Instance.Step1;
             regenBall.Shoot();
             if( Talmeria.Up.Singleton<GamePlayManager>.Instance.IsLastShot() ) {
@@ -333,11 +327,6 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
         // The end point is fixed at y -100, so the arc always lands below the start height.
         point2.y = -100;
         regenBall.shootSpline.cvs[2] = point2;
-
-        Vector3 Pos1_temp = regenBall.shootSpline.cvs[0];
-        Vector3 Pos3_temp = regenBall.shootSpline.cvs[2];
-        Pos1_temp.y = 0;
-        Pos3_temp.y = 0;
 
         Vector3 point1 = regenBall.shootSpline.cvs[1];
 
