@@ -168,10 +168,10 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
         }
         // Callers expect a ball back; if BallCreate returned null, the name line below would
         // throw.
-        GameObject GetReadyBall = BallCreate();
-        GetReadyBall.name = GetReadyBall.name + (ballList.Count+1);
-        ballList.Add(GetReadyBall);
-        return GetReadyBall;
+        GameObject ballObj = BallCreate();
+        ballObj.name = ballObj.name + (ballList.Count+1);
+        ballList.Add(ballObj);
+        return ballObj;
     }
 
     public GameObject GetShootReadyBall()
@@ -342,15 +342,15 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
         if (Talmeria.Up.Singleton<InputManager>.Instance.DragY_Length() > HighArcBallSetting.Instance.y_MaxDrag) {
             Talmeria.Up.Singleton<InputManager>.Instance.SetYStartPos(HighArcBallSetting.Instance.y_MaxDrag);
         }
-        var temp = Talmeria.Up.Singleton<InputManager>.Instance.DragY_Length() / 15f * GameMain.weight;
+        var rise = Talmeria.Up.Singleton<InputManager>.Instance.DragY_Length() / 15f * GameMain.weight;
 
         // A short upward drag is raised to y_MinDistance so the arc always has a minimum rise.
-        if(temp < HighArcBallSetting.Instance.y_MinDistance * GameMain.weight) {
-            temp = HighArcBallSetting.Instance.y_MinDistance * GameMain.weight; 
+        if(rise < HighArcBallSetting.Instance.y_MinDistance * GameMain.weight) {
+            rise = HighArcBallSetting.Instance.y_MinDistance * GameMain.weight; 
         }
         
 
-        point1.y = regenBall.shootSpline.cvs[0].y + temp;
+        point1.y = regenBall.shootSpline.cvs[0].y + rise;
 
         regenBall.shootSpline.cvs[1] = point1;
     }
