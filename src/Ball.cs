@@ -261,7 +261,7 @@ public class Ball : MonoBehaviour
         Rigidbody rb = GetComponent<Rigidbody>();
         SphereCollider spCollider = GetComponent<SphereCollider>();
 
-        string name = collider.name.ToString();
+        string name = collider.name;
 
         // During a dunk, touches are not recorded, because the dunk path has already marked the
         // goal as finished.
@@ -438,7 +438,7 @@ public class Ball : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        string name = ((Transform)collision.transform).name.ToString();
+        string name = collision.transform.name;
 
         if (collision.gameObject.CompareTag("Coin"))
         {
@@ -574,7 +574,6 @@ public class Ball : MonoBehaviour
         // 200.
         if (!bGoalFinish && collisionName.Count > 0)
         {
-            Vector3 center = shootSpline.GetPoint(0.0f);
             if (200f > transform.position.y)
             {
                 GoalFinish();
