@@ -383,12 +383,12 @@ public class Ball : MonoBehaviour
             // 2/9 of that distance along the path and is raised by 10; its end lies 1/3 of the
             // distance along and drops to y = -100. For example, at a distance of 300 the apex is
             // 66.7 along and the end is 100 along.
-            float centerLegth = Vector3.Distance(end, this.transform.position) / 3;
+            float centerLength = Vector3.Distance(end, this.transform.position) / 3;
             Vector3 dir = end - this.transform.position;
             Vector3 rope_start = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-            Vector3 rope_center = this.transform.position + dir.normalized * (centerLegth / 1.5f);
+            Vector3 rope_center = this.transform.position + dir.normalized * (centerLength / 1.5f);
             rope_center.y = rope_center.y + 10;
-            Vector3 rope_end = this.transform.position + dir.normalized * centerLegth;
+            Vector3 rope_end = this.transform.position + dir.normalized * centerLength;
             rope_end.y = -100;
 
             if (ropeCurveSpline.cvs == null || ropeCurveSpline.cvs.Count == 0)

@@ -671,7 +671,7 @@ public class ChaManager : Singleton<ChaManager> {
     }
 
     // 선택한 SkillCharacter 제거
-    public void DestorySkillCharacter()
+    public void DestroySkillCharacter()
     {
         // The reference is cleared after destroying, so SkillDunk and SkillBallActive return early
         // until a new helper is created.

@@ -132,7 +132,7 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
 
         switch (Talmeria.Up.Singleton<DataManager>.Instance.GetGameMode()){
             case GameMode.Challenge:
-                ChallehgeProcess();
+                ChallengeProcess();
                 break;
             case GameMode.TimeAttack:
                 TimeAttackProcess();
@@ -692,7 +692,7 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
         return false;
     }
 
-    void ChallehgeProcess()
+    void ChallengeProcess()
     {
         if (null != Talmeria.Up.Singleton<GameUIManager>.Instance.challengeUI.pnEndObj && Talmeria.Up.Singleton<GameUIManager>.Instance.challengeUI.pnEndObj.activeSelf)
         {
