@@ -137,12 +137,12 @@ public class CoinManager : Talmeria.Up.Singleton<CoinManager>
 				// units out from the character.
 				float randDis = Random.Range (100.0f, dis);
 				
-				Vector3 _dir = _chaPos + (dir.normalized * randDis);
+				Vector3 _pos = _chaPos + (dir.normalized * randDis);
 				
 				// 생산.
 				float randPosY = Random.Range (coin_height_min.transform.position.y, coin_height_max.transform.position.y); 
-				_dir.y = randPosY;
-				coinList[i].SetActive(true, _dir);
+				_pos.y = randPosY;
+				coinList[i].SetActive(true, _pos);
 			}
 		} else if (Talmeria.Up.Singleton<DataManager>.Instance.GetGameMode () == GameMode.Challenge
 		           || Talmeria.Up.Singleton<DataManager>.Instance.GetGameMode() == GameMode.Match) {
@@ -167,20 +167,20 @@ public class CoinManager : Talmeria.Up.Singleton<CoinManager>
 				int pickCase = Talmeria.Up.Util.RandomSwitch (prob);
 				float randDis = Random.Range (100.0f, dis);
 
-				Vector3 _dir = _chaPos + (dir.normalized * randDis);
+				Vector3 _pos = _chaPos + (dir.normalized * randDis);
 					
 				// 생산.
 				float randPosY = Random.Range (coin_height_min.transform.position.y, coin_height_max.transform.position.y); 
-				_dir.y = randPosY;
+				_pos.y = randPosY;
 				// 확률대로 생성됨.
 				if (pickCase == 0) {
-					coinList[i].SetActive(true, _dir);
+					coinList[i].SetActive(true, _pos);
 				} else if (pickCase == 1) {
 					// 남은 컬렉션 개수 없으면 코인 생성.
 					if (remain.Count <= 0) {
-						coinList[i].SetActive(true, _dir);
+						coinList[i].SetActive(true, _pos);
 					} else {
-						remain = CollectionActive (_dir, remain);
+						remain = CollectionActive (_pos, remain);
 					}
 				}
 			}
@@ -252,12 +252,12 @@ public class CoinManager : Talmeria.Up.Singleton<CoinManager>
 			return remain;
 		}
 
-		int remoRnad = Random.Range(0, remain.Count);
+		int pickIdx = Random.Range(0, remain.Count);
 
 		for (int i = 0; i < collectionList.Count; i++) {
-			if (collectionList [i].GetName ().Contains (remain [remoRnad])) {
+			if (collectionList [i].GetName ().Contains (remain [pickIdx])) {
 				// 있을 경우. 제거.
-				string _get = remain[remoRnad];
+				string _get = remain[pickIdx];
 				remain.Remove (_get);
 				collectionList [i].SetActive (true, vRandPos);
 				return remain;
