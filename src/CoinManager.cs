@@ -26,7 +26,7 @@ public class CoinManager : Talmeria.Up.Singleton<CoinManager>
 		base.Awake ();
 		
 		// Duplicate singleton instances return here, so pooled assets are instantiated only once.
-		if (Talmeria.Up.Singleton<CoinManager>.instance_ != this) {
+		if (instance_ != this) {
 			return;
 		}
 

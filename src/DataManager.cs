@@ -121,7 +121,7 @@ public class DataManager : Singleton<DataManager> {
 
 	// Use this for initialization
 	void Start () {
-        uiAtlas = Resources.Load<UIAtlas>("Atlas/menu_atlas2") as UIAtlas;
+        uiAtlas = Resources.Load<UIAtlas>("Atlas/menu_atlas2");
         // Fixes a deadline at startup; SetMode sets it again when time attack begins.
         timeAttackData.currentPlayTime = Time.time + timeAttackData.PlayTime;
 	}

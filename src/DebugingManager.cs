@@ -10,7 +10,7 @@ public class DebugingManager : MonoBehaviour
         label = GetComponent<UILabel>();
 
         // Expects a sibling named Scroll View under the same parent, or Start throws.
-        Transform tsv = transform.parent.transform.FindChild("Scroll View");
+        Transform tsv = transform.parent.FindChild("Scroll View");
         scrollView = tsv.GetComponent<UIScrollView>();               
 	}
 	
