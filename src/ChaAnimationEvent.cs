@@ -247,8 +247,6 @@ public class ChaAnimationEvent : MonoBehaviour {
 	// 슛 볼 생성
 	void BallRegen()
 	{
-		Animation ani = GetComponent<Animation> ();
-		
 		Singleton<BallManager>.Instance.BallRegen();
 		Singleton<BallManager>.Instance.ShotDirection();
 		Singleton<BallManager>.Instance.UpdateSpline();

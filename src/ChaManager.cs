@@ -335,7 +335,6 @@ public class ChaManager : Singleton<ChaManager> {
             return;
 
         Vector3 pos;
-        pos = new Vector3();
 
         float angle = UnityEngine.Random.Range(randAngleMin, randAngleMax);
 

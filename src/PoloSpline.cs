@@ -27,8 +27,7 @@ public class PoloSpline {
     public static Vector3[] BSpline(Vector3[] curvs, int degree, int resolution) {
         Vector3[] output = new Vector3[resolution];
 
-        Vector3[] ctrlpoints = curvs;
-        int n = ctrlpoints.Length - 1;
+        int n = curvs.Length - 1;
 
 
 
@@ -43,16 +42,16 @@ public class PoloSpline {
         float v = 0f;
         int outputIndex = 0;
         for (int i = 0; i < resolution - 1; i++) {
-            Vector3 calcxyz = ComputePoint(u, n, degree, v, ctrlpoints);
+            Vector3 calcxyz = ComputePoint(u, n, degree, v, curvs);
             output[outputIndex].x = calcxyz.x;
             output[outputIndex].y = calcxyz.y;
             output[outputIndex++].z = calcxyz.z;
             v = v + increment;
         }
 
-        output[outputIndex].x = ctrlpoints[n].x;
-        output[outputIndex].y = ctrlpoints[n].y;
-        output[outputIndex].z = ctrlpoints[n].z;
+        output[outputIndex].x = curvs[n].x;
+        output[outputIndex].y = curvs[n].y;
+        output[outputIndex].z = curvs[n].z;
 
         return output;
     }
