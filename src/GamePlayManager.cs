@@ -363,14 +363,14 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
             }
         }
 
-        int nCount = 0;
-        int nCount2 = 0;
+        int ownCount = 0;
+        int needCount = 0;
 
         Talmeria.Up.Singleton<DataManager>.Instance.bBackgroundSelectSave = true;
 
         
-        // nCount counts the required balls owned and nCount2 the number required. If both are 0,
-        // because the table has no data or an empty list, the background counts as unlocked.
+        // ownCount counts the required balls owned and needCount the number required. If both
+        // are 0, because the table has no data or an empty list, the background counts as unlocked.
         BackgroundTableData.Data info = Talmeria.Up.Singleton<BackgroundTableData>.Instance.GetData(gameObject.name);
         if (info != null)
         {
@@ -381,10 +381,10 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
 
                 if (bOwn)
                 {
-                    ++nCount;
+                    ++ownCount;
                 }
 
-                nCount2 = info.NEEDBALL.Count;
+                needCount = info.NEEDBALL.Count;
                 Talmeria.Up.Singleton<MenuUIManager>.Instance.NeedBallCreate(info.NEEDBALL[i], i, info.NEEDBALL.Count, bOwn);
             }
         }
@@ -392,15 +392,15 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
         
         Talmeria.Up.Singleton<MenuUIManager>.Instance.BackgroundPlayBTActive(false);
         Talmeria.Up.Singleton<MenuUIManager>.Instance.BackgroundOpenBTActive(false);
-        Talmeria.Up.Singleton<MenuUIManager>.Instance.BackgroundLockCountBTActive(false, nCount, nCount2);
+        Talmeria.Up.Singleton<MenuUIManager>.Instance.BackgroundLockCountBTActive(false, ownCount, needCount);
 
 
        
         // Exactly one button ends up shown. The lock counter shows while any required ball is
         // missing. Otherwise Play shows if the background is owned, or Open if it is not.
-        if (nCount != nCount2)
+        if (ownCount != needCount)
         {
-            Talmeria.Up.Singleton<MenuUIManager>.Instance.BackgroundLockCountBTActive(true, nCount, nCount2);
+            Talmeria.Up.Singleton<MenuUIManager>.Instance.BackgroundLockCountBTActive(true, ownCount, needCount);
         }
         else if (Talmeria.Up.Singleton<FileGameData>.Instance.ownBackgroundList.Contains(gameObject.name))
         {
