@@ -815,38 +815,38 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
         // Convert.ToInt32 rounds to the nearest value, with halves going to the even number, so
         // 4.6 seconds left reads as 5. Each second's beep is guarded by its own flag so it plays
         // once, even though this check runs every frame.
-        int time2 = System.Convert.ToInt32(Talmeria.Up.Singleton<DataManager>.Instance.TimeAttackPlayRemainTime());
-        if (time2 == 5 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound5)
+        int remainSecond = System.Convert.ToInt32(Talmeria.Up.Singleton<DataManager>.Instance.TimeAttackPlayRemainTime());
+        if (remainSecond == 5 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound5)
         {
             Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound5 = false;
             Talmeria.Up.Singleton<Talmeria.Up.Sound>.Instance.PlayOnce(Talmeria.Up.Singleton<GamePlayManager>.Instance.audioLastCount, 1.0f);
         }
-        else if (time2 == 4 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound4)
+        else if (remainSecond == 4 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound4)
         {
             Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound4 = false;
             Talmeria.Up.Singleton<Talmeria.Up.Sound>.Instance.PlayOnce(Talmeria.Up.Singleton<GamePlayManager>.Instance.audioLastCount, 1.0f);
         }
-        else if (time2 == 3 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound3)
+        else if (remainSecond == 3 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound3)
         {
             Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound3 = false;
             Talmeria.Up.Singleton<Talmeria.Up.Sound>.Instance.PlayOnce(Talmeria.Up.Singleton<GamePlayManager>.Instance.audioLastCount, 1.0f);
         }
-        else if (time2 == 2 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound2)
+        else if (remainSecond == 2 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound2)
         {
             Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound2 = false;
             Talmeria.Up.Singleton<Talmeria.Up.Sound>.Instance.PlayOnce(Talmeria.Up.Singleton<GamePlayManager>.Instance.audioLastCount, 1.0f);
         }
-        else if (time2 == 1 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound1)
+        else if (remainSecond == 1 && Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound1)
         {
             Talmeria.Up.Singleton<DataManager>.Instance.timeAttackData.CanCountDownSound1 = false;
             Talmeria.Up.Singleton<Talmeria.Up.Sound>.Instance.PlayOnce(Talmeria.Up.Singleton<GamePlayManager>.Instance.audioLastCount, 1.0f);
         }
 
-        Talmeria.Up.Singleton<GameUIManager>.Instance.TimeAttackTimeText = time2.ToString();
+        Talmeria.Up.Singleton<GameUIManager>.Instance.TimeAttackTimeText = remainSecond.ToString();
 
         // Reaching zero moves the game into the last-shot state. From then on IsTimeAttackPlay is
         // false, and the early return above stops this countdown.
-        if (time2 <= 0)
+        if (remainSecond <= 0)
         {
             Talmeria.Up.Singleton<GamePlayManager>.Instance.LastShot();
         }
@@ -873,8 +873,8 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
                 // The pre-match countdown counts 3, 2, 1. At 0 the play deadline is set from
                 // DateTime.Now, so match time follows the wall clock and keeps going while the
                 // game is paused or backgrounded.
-                int time2 = System.Convert.ToInt32(Talmeria.Up.Singleton<DataManager>.Instance.MatchRemainTime());
-                if (time2 == 3 && Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount3)
+                int startSecond = System.Convert.ToInt32(Talmeria.Up.Singleton<DataManager>.Instance.MatchRemainTime());
+                if (startSecond == 3 && Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount3)
                 {
                     Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount3 = false;
                     
@@ -882,21 +882,21 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
                     Talmeria.Up.Singleton<GameUIManager>.Instance.MatchCountDownActive(true);
                     Talmeria.Up.Singleton<GameUIManager>.Instance.MatchCountDown(3);
                 }
-                else if (time2 == 2 && Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount2)
+                else if (startSecond == 2 && Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount2)
                 {
                     Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount2 = false;
                     Talmeria.Up.Singleton<Talmeria.Up.Sound>.Instance.PlayOnce(Talmeria.Up.Singleton<GamePlayManager>.Instance.audioLastCount, 1.0f);
                     Talmeria.Up.Singleton<GameUIManager>.Instance.MatchCountDownActive(true);
                     Talmeria.Up.Singleton<GameUIManager>.Instance.MatchCountDown(2);
                 }
-                else if (time2 == 1 && Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount1)
+                else if (startSecond == 1 && Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount1)
                 {
                     Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount1 = false;
                     Talmeria.Up.Singleton<Talmeria.Up.Sound>.Instance.PlayOnce(Talmeria.Up.Singleton<GamePlayManager>.Instance.audioLastCount, 1.0f);
                     Talmeria.Up.Singleton<GameUIManager>.Instance.MatchCountDownActive(true);
                     Talmeria.Up.Singleton<GameUIManager>.Instance.MatchCountDown(1);
                 }
-                else if (time2 == 0 && Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount0)
+                else if (startSecond == 0 && Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount0)
                 {
                     Talmeria.Up.Singleton<DataManager>.Instance.matchData.CanStartCount0 = false;
                     Talmeria.Up.Singleton<DataManager>.Instance.matchData.currentPlayTime = System.DateTime.Now.AddSeconds(Talmeria.Up.Singleton<DataManager>.Instance.matchData.PlayTime);
