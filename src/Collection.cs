@@ -8,11 +8,11 @@ public class Collection : Object
 	/// <summary>
 	/// The name is matched against remaining-collection names. The object starts hidden.
 	/// </summary>
-	public void SetObject(string name, GameObject coinObj)
+	public void SetObject(string name, GameObject collectionObj)
 	{
-		coinObj.SetActive (false);
+		collectionObj.SetActive (false);
 		m_name = name;
-		m_obj = coinObj;
+		m_obj = collectionObj;
 	}
 
 	public void SetActive(bool active, Vector3 pos)

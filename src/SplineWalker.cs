@@ -89,7 +89,7 @@ public class SplineWalker : MonoBehaviour
             }
 
             // The spline midpoint height stands in for the arc's peak in the thresholds below.
-            Vector3 vRot = spline.GetPoint(0.5f);
+            Vector3 vMid = spline.GetPoint(0.5f);
             Vector3 vPos = spline.GetPoint(progress);
 
             // acceleration 값 수식 
@@ -97,11 +97,11 @@ public class SplineWalker : MonoBehaviour
             {
                 // While rising, accelerate grows by upValue1 below half the midpoint height and by
                 // upValue2 above it.
-                if( (vRot.y/2) > vPos.y )
+                if( (vMid.y/2) > vPos.y )
                 {
                     accelerate += upValue1;
                 }
-                else if( (vRot.y/2) <= vPos.y )
+                else if( (vMid.y/2) <= vPos.y )
                 {
                     accelerate += upValue2;
                 }
@@ -110,11 +110,11 @@ public class SplineWalker : MonoBehaviour
             {
                 // While falling, accelerate shrinks by downValue1 above three quarters of the
                 // midpoint height and by downValue2 below it.
-                if((vRot.y - (vRot.y/4)) <= vPos.y) // 포물선 의 꼭대기 부터
+                if((vMid.y - (vMid.y/4)) <= vPos.y) // 포물선 의 꼭대기 부터
                 {
                     accelerate -= downValue1;
                 }
-                else if ((vRot.y - (vRot.y / 4)) > vPos.y)
+                else if ((vMid.y - (vMid.y / 4)) > vPos.y)
                 {
                     accelerate -= downValue2;
                 }              
