@@ -65,11 +65,11 @@ public class BackgroundManager : Singleton<BackgroundManager>
             for (int i = 0; i < backGroundObj.transform.childCount; i++)
             {
                 Transform thisTransform = backGroundObj.transform.GetChild(i);
-                SetLightmapsManually temp = thisTransform.GetComponent<SetLightmapsManually>();
-                if (null != temp)
+                SetLightmapsManually lightmaps = thisTransform.GetComponent<SetLightmapsManually>();
+                if (null != lightmaps)
                 {
-                    temp.m_setLightmapArray = true;
-                    temp.m_setLightmapValues = true;
+                    lightmaps.m_setLightmapArray = true;
+                    lightmaps.m_setLightmapValues = true;
                 }
             }
         }

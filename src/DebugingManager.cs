@@ -10,8 +10,8 @@ public class DebugingManager : MonoBehaviour
         label = GetComponent<UILabel>();
 
         // Expects a sibling named Scroll View under the same parent, or Start throws.
-        Transform tsv = transform.parent.FindChild("Scroll View");
-        scrollView = tsv.GetComponent<UIScrollView>();               
+        Transform scrollViewTransform = transform.parent.FindChild("Scroll View");
+        scrollView = scrollViewTransform.GetComponent<UIScrollView>();               
 	}
 	
 	// Update is called once per frame

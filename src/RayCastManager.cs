@@ -38,9 +38,9 @@ public class RayCastManager : Singleton<RayCastManager> {
     /// </summary>
     public RaycastHit[] GetSpaceObj(Vector3 pos1, Vector3 pos2) {
         float distance = Vector3.Distance(pos1, pos2);
-        Vector3 dic = pos2 - pos1;
-        RaycastHit[] hitObj = Physics.RaycastAll(pos1, dic.normalized, distance);
-        Debug.DrawRay(pos1, dic.normalized, Color.gray, 10f);
+        Vector3 dir = pos2 - pos1;
+        RaycastHit[] hitObj = Physics.RaycastAll(pos1, dir.normalized, distance);
+        Debug.DrawRay(pos1, dir.normalized, Color.gray, 10f);
         return hitObj;
     }
 
