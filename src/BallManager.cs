@@ -247,7 +247,7 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
 
         // Screen positions of the ball and the rim decide whether the rim lies to the right (bLeft
         // true), which sets the drag sign UpdateSpline uses.
-        Vector3 shootSplineWorldPosition = Camera.main.WorldToScreenPoint(regenBall.shootSpline.cvs[0]);
+        Vector3 shootSplineScreenPosition = Camera.main.WorldToScreenPoint(regenBall.shootSpline.cvs[0]);
 
         if (null == Talmeria.Up.Singleton<BackgroundManager>.Instance.rimnetObj) {
             Debug.Log("GameMain rimnet null");
@@ -259,8 +259,8 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
             rimnetPosition.y = regenBall.shootSpline.cvs[0].y;
             direction = rimnetPosition - regenBall.shootSpline.cvs[0];
 
-            Vector3 rimnetPositionWorldPosition = Camera.main.WorldToScreenPoint(rimnetPosition);
-            if (rimnetPositionWorldPosition.x > shootSplineWorldPosition.x) {
+            Vector3 rimnetScreenPosition = Camera.main.WorldToScreenPoint(rimnetPosition);
+            if (rimnetScreenPosition.x > shootSplineScreenPosition.x) {
                 bLeft = true;
             }
             else {
