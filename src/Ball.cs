@@ -261,7 +261,7 @@ public class Ball : MonoBehaviour
         Rigidbody rb = GetComponent<Rigidbody>();
         SphereCollider spCollider = GetComponent<SphereCollider>();
 
-        string name = collider.name.ToString();
+        string name = collider.name;
 
         // During a dunk, touches are not recorded, because the dunk path has already marked the
         // goal as finished.
@@ -383,12 +383,12 @@ public class Ball : MonoBehaviour
             // 2/9 of that distance along the path and is raised by 10; its end lies 1/3 of the
             // distance along and drops to y = -100. For example, at a distance of 300 the apex is
             // 66.7 along and the end is 100 along.
-            float centerLegth = Vector3.Distance(end, this.transform.position) / 3;
+            float centerLength = Vector3.Distance(end, this.transform.position) / 3;
             Vector3 dir = end - this.transform.position;
             Vector3 rope_start = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-            Vector3 rope_center = this.transform.position + dir.normalized * (centerLegth / 1.5f);
+            Vector3 rope_center = this.transform.position + dir.normalized * (centerLength / 1.5f);
             rope_center.y = rope_center.y + 10;
-            Vector3 rope_end = this.transform.position + dir.normalized * centerLegth;
+            Vector3 rope_end = this.transform.position + dir.normalized * centerLength;
             rope_end.y = -100;
 
             if (ropeCurveSpline.cvs == null || ropeCurveSpline.cvs.Count == 0)
@@ -438,7 +438,7 @@ public class Ball : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        string name = ((Transform)collision.transform).name.ToString();
+        string name = collision.transform.name;
 
         if (collision.gameObject.CompareTag("Coin"))
         {
@@ -574,7 +574,6 @@ public class Ball : MonoBehaviour
         // 200.
         if (!bGoalFinish && collisionName.Count > 0)
         {
-            Vector3 center = shootSpline.GetPoint(0.0f);
             if (200f > transform.position.y)
             {
                 GoalFinish();

@@ -168,10 +168,10 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
         }
         // Callers expect a ball back; if BallCreate returned null, the name line below would
         // throw.
-        GameObject GetReadyBall = BallCreate();
-        GetReadyBall.name = GetReadyBall.name + (ballList.Count+1);
-        ballList.Add(GetReadyBall);
-        return GetReadyBall;
+        GameObject ballObj = BallCreate();
+        ballObj.name = ballObj.name + (ballList.Count+1);
+        ballList.Add(ballObj);
+        return ballObj;
     }
 
     public GameObject GetShootReadyBall()
@@ -225,12 +225,6 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
             float speed = totalDistance / HighArcBallSetting.Instance.Speed;
             regenBall.speed = speed;
             regenBall.speedOrigin1 = speed;
-            // The x and z of v1 and v2 are cleared on local copies only and are not used
-            // afterwards.
-            v1.x = 0;
-            v1.z = 0;
-            v2.x = 0;
-            v2.z = 0;
             regenBall.step1 = speed * HighArcBallSetting.Instance.Step1;
             regenBall.Shoot();
             if( Talmeria.Up.Singleton<GamePlayManager>.Instance.IsLastShot() ) {
@@ -253,7 +247,7 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
 
         // Screen positions of the ball and the rim decide whether the rim lies to the right (bLeft
         // true), which sets the drag sign UpdateSpline uses.
-        Vector3 shootSplineWorldPosition = Camera.main.WorldToScreenPoint(regenBall.shootSpline.cvs[0]);
+        Vector3 shootSplineScreenPosition = Camera.main.WorldToScreenPoint(regenBall.shootSpline.cvs[0]);
 
         if (null == Talmeria.Up.Singleton<BackgroundManager>.Instance.rimnetObj) {
             Debug.Log("GameMain rimnet null");
@@ -265,8 +259,8 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
             rimnetPosition.y = regenBall.shootSpline.cvs[0].y;
             direction = rimnetPosition - regenBall.shootSpline.cvs[0];
 
-            Vector3 rimnetPositionWorldPosition = Camera.main.WorldToScreenPoint(rimnetPosition);
-            if (rimnetPositionWorldPosition.x > shootSplineWorldPosition.x) {
+            Vector3 rimnetScreenPosition = Camera.main.WorldToScreenPoint(rimnetPosition);
+            if (rimnetScreenPosition.x > shootSplineScreenPosition.x) {
                 bLeft = true;
             }
             else {
@@ -334,11 +328,6 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
         point2.y = -100;
         regenBall.shootSpline.cvs[2] = point2;
 
-        Vector3 Pos1_temp = regenBall.shootSpline.cvs[0];
-        Vector3 Pos3_temp = regenBall.shootSpline.cvs[2];
-        Pos1_temp.y = 0;
-        Pos3_temp.y = 0;
-
         Vector3 point1 = regenBall.shootSpline.cvs[1];
 
         // When the end sits at z 0 only the middle's z is zeroed; otherwise the middle is placed
@@ -353,15 +342,15 @@ public class BallManager : Talmeria.Up.Singleton<BallManager>
         if (Talmeria.Up.Singleton<InputManager>.Instance.DragY_Length() > HighArcBallSetting.Instance.y_MaxDrag) {
             Talmeria.Up.Singleton<InputManager>.Instance.SetYStartPos(HighArcBallSetting.Instance.y_MaxDrag);
         }
-        var temp = Talmeria.Up.Singleton<InputManager>.Instance.DragY_Length() / 15f * GameMain.weight;
+        var rise = Talmeria.Up.Singleton<InputManager>.Instance.DragY_Length() / 15f * GameMain.weight;
 
         // A short upward drag is raised to y_MinDistance so the arc always has a minimum rise.
-        if(temp < HighArcBallSetting.Instance.y_MinDistance * GameMain.weight) {
-            temp = HighArcBallSetting.Instance.y_MinDistance * GameMain.weight; 
+        if(rise < HighArcBallSetting.Instance.y_MinDistance * GameMain.weight) {
+            rise = HighArcBallSetting.Instance.y_MinDistance * GameMain.weight; 
         }
         
 
-        point1.y = regenBall.shootSpline.cvs[0].y + temp;
+        point1.y = regenBall.shootSpline.cvs[0].y + rise;
 
         regenBall.shootSpline.cvs[1] = point1;
     }

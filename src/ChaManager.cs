@@ -335,7 +335,6 @@ public class ChaManager : Singleton<ChaManager> {
             return;
 
         Vector3 pos;
-        pos = new Vector3();
 
         float angle = UnityEngine.Random.Range(randAngleMin, randAngleMax);
 
@@ -671,7 +670,7 @@ public class ChaManager : Singleton<ChaManager> {
     }
 
     // 선택한 SkillCharacter 제거
-    public void DestorySkillCharacter()
+    public void DestroySkillCharacter()
     {
         // The reference is cleared after destroying, so SkillDunk and SkillBallActive return early
         // until a new helper is created.
