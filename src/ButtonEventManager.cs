@@ -325,9 +325,9 @@ public class ButtonEventManager : MonoBehaviour {
 
         // The white overlay is found as a sibling of the box panel and hidden once the result
         // appears.
-        Transform tt = Singleton<GameUIManager>.Instance.pnBallRandomBoxObj.transform.parent.FindChild("WhiteSpritePanel");
+        Transform whiteSpritePanel = Singleton<GameUIManager>.Instance.pnBallRandomBoxObj.transform.parent.FindChild("WhiteSpritePanel");
 
-        tt.gameObject.SetActive(false);
+        whiteSpritePanel.gameObject.SetActive(false);
 
         Singleton<GameUIManager>.Instance.pnBallRandomBoxObj.SetActive(false);
         Singleton<GameUIManager>.Instance.pnBallResultObj.SetActive(true);
@@ -348,9 +348,9 @@ public class ButtonEventManager : MonoBehaviour {
     public void OnChaRandomBoxSelect() {
         Debug.Log("OnChaRandomBoxSelect");
 
-        Transform tt = Singleton<GameUIManager>.Instance.pnChaRandomBoxObj.transform.parent.FindChild("WhiteSpritePanel");
+        Transform whiteSpritePanel = Singleton<GameUIManager>.Instance.pnChaRandomBoxObj.transform.parent.FindChild("WhiteSpritePanel");
 
-        tt.gameObject.SetActive(false);
+        whiteSpritePanel.gameObject.SetActive(false);
 
         Singleton<GameUIManager>.Instance.pnChaRandomBoxObj.SetActive(false);
         Singleton<GameUIManager>.Instance.pnChaResultObj.SetActive(true);
