@@ -1223,16 +1223,14 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 
 		// ButtonEvent is assigned at the top of Load, so this must run after Load. The named
 		// method is looked up on the ButtonEventManager component of that object.
-		ButtonEventManager temp = ButtonEvent.GetComponent<ButtonEventManager>();
-
-		eventDelegate.target = temp as MonoBehaviour;
+		eventDelegate.target = ButtonEvent.GetComponent<ButtonEventManager>();
 		eventDelegate.methodName = methodName;
-		EventDelegate.Parameter temp1 = new EventDelegate.Parameter();
-		temp1.obj = paramObj;
-		temp1.expectedType = typeof(GameObject);
+		EventDelegate.Parameter parameter = new EventDelegate.Parameter();
+		parameter.obj = paramObj;
+		parameter.expectedType = typeof(GameObject);
 		// paramObj is bound as the first argument of the named method, typed as GameObject. The
 		// method must therefore take a GameObject as its first parameter.
-		eventDelegate.parameters [0] = temp1;
+		eventDelegate.parameters [0] = parameter;
 		btn.onClick.Add( eventDelegate );
 	}
 	
