@@ -1620,12 +1620,12 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		// Each call adds one more child under pnNeedBallObj and never removes earlier ones, so the
 		// caller must clear the previous row before building a new one. The name is passed to the
 		// bundle lookup as given, without the lower-casing done by the Create*ItemObj helpers.
-		GameObject temp1 = new GameObject();
+		GameObject ballObj = new GameObject();
 		// Both created objects are put on the UI layer so the NGUI camera draws them.
-		temp1.layer = LayerMask.NameToLayer("UI");
-		temp1.name = "Need_Ball_" + currentIdx;
+		ballObj.layer = LayerMask.NameToLayer("UI");
+		ballObj.name = "Need_Ball_" + currentIdx;
 
-		UITexture uiTexture = temp1.AddComponent<UITexture>();
+		UITexture uiTexture = ballObj.AddComponent<UITexture>();
 		uiTexture.mainTexture = Talmeria.Up.Singleton<AssetBundleManager>.Instance.AssetLoadUI( "ball", name );
 		uiTexture.depth = 2;
 		uiTexture.MakePixelPerfect();
@@ -1635,7 +1635,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		uiTexture.width = 100;
 		uiTexture.height = 100;
 
-		temp1.transform.parent = pnNeedBallObj.transform;
+		ballObj.transform.parent = pnNeedBallObj.transform;
 		float xAdj = 0.0f;
 		// Worked example: the row of need-ball icons is centred on x = 0 with 120 units between
 		// centres. For maxCount 3, midCount is 1 and the icons land at -120, 0 and 120. For
@@ -1648,17 +1648,17 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			xAdj = ( (float)currentIdx - midCount ) * 120.0f + 60.0f;
 		}
 		// All need-ball icons share a y of -380 inside the need-ball panel.
-		temp1.transform.localPosition = new Vector3( xAdj, -380.0f, 0.0f );
-		temp1.transform.localScale = new Vector3( 1.0f, 1.0f, 1.0f );
+		ballObj.transform.localPosition = new Vector3( xAdj, -380.0f, 0.0f );
+		ballObj.transform.localScale = new Vector3( 1.0f, 1.0f, 1.0f );
 
 		if( !bUnLock )
 		{
-			GameObject temp2 = new GameObject();
-			UISprite uiSprite = temp2.AddComponent<UISprite>();
-			temp2.name = "Lock";
-			temp2.transform.parent = temp1.transform;
-			temp2.transform.localPosition = new Vector3( -30.0f, 35.0f, 0.0f ); 
-			temp2.layer = LayerMask.NameToLayer("UI");
+			GameObject lockObj = new GameObject();
+			UISprite uiSprite = lockObj.AddComponent<UISprite>();
+			lockObj.name = "Lock";
+			lockObj.transform.parent = ballObj.transform;
+			lockObj.transform.localPosition = new Vector3( -30.0f, 35.0f, 0.0f ); 
+			lockObj.layer = LayerMask.NameToLayer("UI");
 			uiSprite.atlas = Talmeria.Up.Singleton<DataManager>.Instance.uiAtlas;
 			uiSprite.spriteName = "icon_lock"; 
 			uiSprite.MakePixelPerfect();
