@@ -1579,12 +1579,12 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			if( string.Compare( Talmeria.Up.Singleton<MenuUIManager>.Instance.GetSkillCharacterCenterOn.centeredObject.name, Talmeria.Up.Singleton<FileGameData>.Instance.selectSkillCha ) != 0 )
 			{
 				UITexture checkObj = btSkillChaPlayObj.transform.FindChild( "check" ).GetComponent<UITexture>();
-				if( (bool)checkObj ){
+				if( checkObj ){
 					checkObj.color = Color.white;
 				}
 			}else{
 				UITexture checkObj = btSkillChaPlayObj.transform.FindChild( "check" ).GetComponent<UITexture>();
-				if( (bool)checkObj ){
+				if( checkObj ){
 					checkObj.color = Color.green;
 				}
 			}
@@ -1761,7 +1761,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		// This local label is the menu's Nickname object. It shadows the lbNickname field, which
 		// is the label inside the set-nickname box.
 		UILabel lbNickname = NicknameObj.GetComponent<UILabel>();
-		if( (bool)lbNickname )
+		if( lbNickname )
 		{
 			lbNickname.text = string.Empty;
 			lbNickname.ProcessText();
@@ -1770,7 +1770,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 
 		UILabel lbRankValue = RankObj.transform.FindChild( "RankValue" ).GetComponent<UILabel>();
 		UILabel lbWinValue = RankObj.transform.FindChild( "WinValue" ).GetComponent<UILabel>();
-		if( (bool)lbRankValue && (bool)lbWinValue )
+		if( lbRankValue && lbWinValue )
 		{
 			lbRankValue.text = "-";
 			lbWinValue.text = "-";
@@ -1788,7 +1788,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		{
 			// The three online buttons are disabled only on the transition into offline, while
 			// NoConnectObj is still hidden.
-			if( (bool)NoConnectObj && !NoConnectObj.activeSelf ){
+			if( NoConnectObj && !NoConnectObj.activeSelf ){
 				NoConnectObj.SetActive( true );
 				
 				UIButton buttonAchievement = btAchievement.GetComponent<UIButton>();
@@ -1802,15 +1802,15 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 				buttonMatch.defaultColor = buttonMatch.disabledColor;
 			}
 
-			if( (bool)NicknameObj && NicknameObj.activeSelf ){
+			if( NicknameObj && NicknameObj.activeSelf ){
 				NicknameObj.SetActive( false );
 			}
 
-			if( (bool)RankObj && RankObj.activeSelf ){
+			if( RankObj && RankObj.activeSelf ){
 				RankObj.SetActive( false );
 			}
 		}else{
-			if( (bool)NoConnectObj && NoConnectObj.activeSelf ){
+			if( NoConnectObj && NoConnectObj.activeSelf ){
 				NoConnectObj.SetActive( false );
 			}
 
@@ -1823,7 +1823,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			if( id == "0" )
 				return;
 
-			if( (bool)NoConnectObj && !NoConnectObj.activeSelf && !string.IsNullOrEmpty(id) )
+			if( NoConnectObj && !NoConnectObj.activeSelf && !string.IsNullOrEmpty(id) )
 			{
 				UIButton buttonAchievement = btAchievement.GetComponent<UIButton>();
 				UIButton buttonRanking = btRanking.GetComponent<UIButton>();
@@ -1860,12 +1860,12 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 
 			// The nickname is written only while its label is hidden. A later nickname change
 			// shows only after NetworkStateUIReset, or after going offline hides the label again.
-			if( (bool)NicknameObj && !NicknameObj.activeSelf &&
+			if( NicknameObj && !NicknameObj.activeSelf &&
 			    Talmeria.Up.Singleton<HttpManager>.CheckInstance() &&
 			    Talmeria.Up.Singleton<HttpManager>.Instance.IsNickName() )
 			{
 				UILabel lbNickname = NicknameObj.GetComponent<UILabel>();
-				if( (bool)lbNickname ){
+				if( lbNickname ){
 					NicknameObj.SetActive( true );
 
 					lbNickname.text = Talmeria.Up.Singleton<HttpManager>.Instance.GetNickname();
@@ -1877,11 +1877,11 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			// otherwise visible box.
 			if( Talmeria.Up.Singleton<HttpManager>.CheckInstance() &&
 					-1 != Talmeria.Up.Singleton<HttpManager>.Instance.GetRank() &&
-					(bool)RankObj && !RankObj.activeSelf )
+					RankObj && !RankObj.activeSelf )
 			{
 				UILabel lbRankValue = RankObj.transform.FindChild( "RankValue" ).GetComponent<UILabel>();
 				UILabel lbWinValue = RankObj.transform.FindChild( "WinValue" ).GetComponent<UILabel>();
-				if( (bool)lbRankValue && (bool)lbWinValue ){
+				if( lbRankValue && lbWinValue ){
 					RankObj.SetActive( true );
 					lbRankValue.text = Talmeria.Up.Singleton<HttpManager>.Instance.GetRank().ToString();
 					if( -1 == Talmeria.Up.Singleton<HttpManager>.Instance.GetScore() ){
@@ -1903,13 +1903,13 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		if( string.IsNullOrEmpty( name ) )
 		{
 			UITexture checkObj = btSkillChaPlayObj.transform.FindChild( "check" ).GetComponent<UITexture>();
-			if( (bool)checkObj ){
+			if( checkObj ){
 				checkObj.color = Color.white;
 			}
 
 		}else{
 			UITexture checkObj = btSkillChaPlayObj.transform.FindChild( "check" ).GetComponent<UITexture>();
-			if( (bool)checkObj ){
+			if( checkObj ){
 				checkObj.color = Color.green;
 			}
 		}
