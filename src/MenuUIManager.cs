@@ -1643,9 +1643,9 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		int modCount = maxCount % 2;
 		int midCount = maxCount / 2;
 		if( 0 != modCount ){
-			xAdj = ( (float)currentIdx - midCount ) * 120.0f;
+			xAdj = ( currentIdx - midCount ) * 120.0f;
 		}else{
-			xAdj = ( (float)currentIdx - midCount ) * 120.0f + 60.0f;
+			xAdj = ( currentIdx - midCount ) * 120.0f + 60.0f;
 		}
 		// All need-ball icons share a y of -380 inside the need-ball panel.
 		ballObj.transform.localPosition = new Vector3( xAdj, -380.0f, 0.0f );
