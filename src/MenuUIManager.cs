@@ -484,7 +484,6 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			Debug.Log ("wrapLanguage null");
 			return;
 		}
-		UIWrapContent wrapContent = wrapLanguage.GetComponent<UIWrapContent>();
 		
 		btBall = pnMenuObj.transform.FindChild( "BT_Ball" ).gameObject;
 		if( btBall == null )
@@ -567,8 +566,6 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			return;
 		}
 
-		UIButton buttonAchievement = btAchievement.GetComponent<UIButton>();
-		UIButton buttonRanking = btRanking.GetComponent<UIButton>();
 		UIButton buttonMatch = btMatch.GetComponent<UIButton>();
 		// Match starts disabled. NetworkStateUI enables it once a non-empty user ID is available.
 		buttonMatch.enabled = false;
