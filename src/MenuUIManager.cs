@@ -280,15 +280,15 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 	void TutorialLoad()
 	{
 		if (Talmeria.Up.Singleton<FileGameData>.CheckInstance ()) {
-			bool IsTrue = true;
+			bool skillTutorialShown = true;
 			if (Talmeria.Up.Singleton<FileGameData>.Instance.CanTutorialView["SkillDunk"])
 				SetSkillTutorialActive (true);
 			else {
-				IsTrue = false;
+				skillTutorialShown = false;
 				SetSkillTutorialActive (false);
 			}
 
-			if (!IsTrue) {
+			if (!skillTutorialShown) {
 				if (Talmeria.Up.Singleton<FileGameData>.Instance.CanTutorialView["Buff"])
 					SetBuffTutorialActive (true);
 				else
