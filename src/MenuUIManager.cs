@@ -1735,13 +1735,13 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 	{
 		soundOffObj.SetActive( bActive );
 
-		UIButton check = muteObj.GetComponent<UIButton>();
-		if( null != check ){
+		UIButton muteButton = muteObj.GetComponent<UIButton>();
+		if( null != muteButton ){
 			// Muting only greys the button's default colour; the button itself stays enabled.
 			if( false == bActive ){
-				check.defaultColor = Color.white;
+				muteButton.defaultColor = Color.white;
 			}else{
-				check.defaultColor = check.disabledColor;
+				muteButton.defaultColor = muteButton.disabledColor;
 			}
 		}
 	}
