@@ -62,7 +62,7 @@ public class ChallengeUI
 
        GameObject obj = Resources.Load<GameObject>("UI/ChallengePanel");
 
-        pnObj = GameObject.Instantiate(obj) as GameObject;
+        pnObj = GameObject.Instantiate(obj);
 
         if (null != pnObj)
         {
@@ -113,7 +113,7 @@ public class ChallengeUI
         {
             GameObject obj1 = Resources.Load<GameObject>("UI/ChallengeEndPanel");
 
-            pnEndObj = GameObject.Instantiate(obj1) as GameObject;
+            pnEndObj = GameObject.Instantiate(obj1);
 
             if (null != pnEndObj)
             {
