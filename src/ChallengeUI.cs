@@ -111,9 +111,9 @@ public class ChallengeUI
             return;
 
         {
-            GameObject obj1 = Resources.Load<GameObject>("UI/ChallengeEndPanel");
+            GameObject endPrefab = Resources.Load<GameObject>("UI/ChallengeEndPanel");
 
-            pnEndObj = GameObject.Instantiate(obj1);
+            pnEndObj = GameObject.Instantiate(endPrefab);
 
             if (null != pnEndObj)
             {
