@@ -27,7 +27,7 @@ public class ChallengeUI
     public GameObject buddySkillAds = null;
 
     /// <summary>
-    /// Reads and writes go through the label on lbEndNicknameTime's object; with no object or no
+    /// Reads and writes go through the label on lbEndNextGiftTime's object; with no object or no
     /// UILabel, reading gives an empty string and writing does nothing.
     /// </summary>
     public string EndNextGiftTime
