@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class GameUIManager : Talmeria.Up.Singleton<GameUIManager>
 {
-	private const int PrizeCoin = 100;
+	public const int PrizeCoin = 100;
 
 	private GameObject pnRootObj;
 	private GameObject pnMainObj;

@@ -16,7 +16,7 @@ public class RandomBoxAgainActive : MonoBehaviour {
 	{
 		foreach (Transform child in transform)
 		{
-			if (Singleton<FileGameData>.Instance.coin >= 100)
+			if (Singleton<FileGameData>.Instance.coin >= GameUIManager.PrizeCoin)
 			{
 				if (child.gameObject.activeSelf == false)
 				{
