@@ -27,7 +27,7 @@ public class ChallengeUI
     public GameObject buddySkillAds = null;
 
     /// <summary>
-    /// Reads and writes go through the label on lbEndNicknameTime's object; with no object or no
+    /// Reads and writes go through the label on lbEndNextGiftTime's object; with no object or no
     /// UILabel, reading gives an empty string and writing does nothing.
     /// </summary>
     public string EndNextGiftTime
@@ -62,7 +62,7 @@ public class ChallengeUI
 
        GameObject obj = Resources.Load<GameObject>("UI/ChallengePanel");
 
-        pnObj = GameObject.Instantiate(obj) as GameObject;
+        pnObj = GameObject.Instantiate(obj);
 
         if (null != pnObj)
         {
@@ -111,9 +111,9 @@ public class ChallengeUI
             return;
 
         {
-            GameObject obj1 = Resources.Load<GameObject>("UI/ChallengeEndPanel");
+            GameObject endPrefab = Resources.Load<GameObject>("UI/ChallengeEndPanel");
 
-            pnEndObj = GameObject.Instantiate(obj1) as GameObject;
+            pnEndObj = GameObject.Instantiate(endPrefab);
 
             if (null != pnEndObj)
             {

@@ -280,15 +280,15 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 	void TutorialLoad()
 	{
 		if (Talmeria.Up.Singleton<FileGameData>.CheckInstance ()) {
-			bool IsTrue = true;
+			bool skillTutorialShown = true;
 			if (Talmeria.Up.Singleton<FileGameData>.Instance.CanTutorialView["SkillDunk"])
 				SetSkillTutorialActive (true);
 			else {
-				IsTrue = false;
+				skillTutorialShown = false;
 				SetSkillTutorialActive (false);
 			}
 
-			if (!IsTrue) {
+			if (!skillTutorialShown) {
 				if (Talmeria.Up.Singleton<FileGameData>.Instance.CanTutorialView["Buff"])
 					SetBuffTutorialActive (true);
 				else
@@ -484,7 +484,6 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			Debug.Log ("wrapLanguage null");
 			return;
 		}
-		UIWrapContent wrapContent = wrapLanguage.GetComponent<UIWrapContent>();
 		
 		btBall = pnMenuObj.transform.FindChild( "BT_Ball" ).gameObject;
 		if( btBall == null )
@@ -567,8 +566,6 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			return;
 		}
 
-		UIButton buttonAchievement = btAchievement.GetComponent<UIButton>();
-		UIButton buttonRanking = btRanking.GetComponent<UIButton>();
 		UIButton buttonMatch = btMatch.GetComponent<UIButton>();
 		// Match starts disabled. NetworkStateUI enables it once a non-empty user ID is available.
 		buttonMatch.enabled = false;
@@ -1223,16 +1220,14 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 
 		// ButtonEvent is assigned at the top of Load, so this must run after Load. The named
 		// method is looked up on the ButtonEventManager component of that object.
-		ButtonEventManager temp = ButtonEvent.GetComponent<ButtonEventManager>();
-
-		eventDelegate.target = temp as MonoBehaviour;
+		eventDelegate.target = ButtonEvent.GetComponent<ButtonEventManager>();
 		eventDelegate.methodName = methodName;
-		EventDelegate.Parameter temp1 = new EventDelegate.Parameter();
-		temp1.obj = paramObj;
-		temp1.expectedType = typeof(GameObject);
+		EventDelegate.Parameter parameter = new EventDelegate.Parameter();
+		parameter.obj = paramObj;
+		parameter.expectedType = typeof(GameObject);
 		// paramObj is bound as the first argument of the named method, typed as GameObject. The
 		// method must therefore take a GameObject as its first parameter.
-		eventDelegate.parameters [0] = temp1;
+		eventDelegate.parameters [0] = parameter;
 		btn.onClick.Add( eventDelegate );
 	}
 	
@@ -1581,12 +1576,12 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			if( string.Compare( Talmeria.Up.Singleton<MenuUIManager>.Instance.GetSkillCharacterCenterOn.centeredObject.name, Talmeria.Up.Singleton<FileGameData>.Instance.selectSkillCha ) != 0 )
 			{
 				UITexture checkObj = btSkillChaPlayObj.transform.FindChild( "check" ).GetComponent<UITexture>();
-				if( (bool)checkObj ){
+				if( checkObj ){
 					checkObj.color = Color.white;
 				}
 			}else{
 				UITexture checkObj = btSkillChaPlayObj.transform.FindChild( "check" ).GetComponent<UITexture>();
-				if( (bool)checkObj ){
+				if( checkObj ){
 					checkObj.color = Color.green;
 				}
 			}
@@ -1622,12 +1617,12 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		// Each call adds one more child under pnNeedBallObj and never removes earlier ones, so the
 		// caller must clear the previous row before building a new one. The name is passed to the
 		// bundle lookup as given, without the lower-casing done by the Create*ItemObj helpers.
-		GameObject temp1 = new GameObject();
+		GameObject ballObj = new GameObject();
 		// Both created objects are put on the UI layer so the NGUI camera draws them.
-		temp1.layer = LayerMask.NameToLayer("UI");
-		temp1.name = "Need_Ball_" + currentIdx;
+		ballObj.layer = LayerMask.NameToLayer("UI");
+		ballObj.name = "Need_Ball_" + currentIdx;
 
-		UITexture uiTexture = temp1.AddComponent<UITexture>();
+		UITexture uiTexture = ballObj.AddComponent<UITexture>();
 		uiTexture.mainTexture = Talmeria.Up.Singleton<AssetBundleManager>.Instance.AssetLoadUI( "ball", name );
 		uiTexture.depth = 2;
 		uiTexture.MakePixelPerfect();
@@ -1637,7 +1632,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		uiTexture.width = 100;
 		uiTexture.height = 100;
 
-		temp1.transform.parent = pnNeedBallObj.transform;
+		ballObj.transform.parent = pnNeedBallObj.transform;
 		float xAdj = 0.0f;
 		// Worked example: the row of need-ball icons is centred on x = 0 with 120 units between
 		// centres. For maxCount 3, midCount is 1 and the icons land at -120, 0 and 120. For
@@ -1645,22 +1640,22 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		int modCount = maxCount % 2;
 		int midCount = maxCount / 2;
 		if( 0 != modCount ){
-			xAdj = ( (float)currentIdx - midCount ) * 120.0f;
+			xAdj = ( currentIdx - midCount ) * 120.0f;
 		}else{
-			xAdj = ( (float)currentIdx - midCount ) * 120.0f + 60.0f;
+			xAdj = ( currentIdx - midCount ) * 120.0f + 60.0f;
 		}
 		// All need-ball icons share a y of -380 inside the need-ball panel.
-		temp1.transform.localPosition = new Vector3( xAdj, -380.0f, 0.0f );
-		temp1.transform.localScale = new Vector3( 1.0f, 1.0f, 1.0f );
+		ballObj.transform.localPosition = new Vector3( xAdj, -380.0f, 0.0f );
+		ballObj.transform.localScale = new Vector3( 1.0f, 1.0f, 1.0f );
 
 		if( !bUnLock )
 		{
-			GameObject temp2 = new GameObject();
-			UISprite uiSprite = temp2.AddComponent<UISprite>();
-			temp2.name = "Lock";
-			temp2.transform.parent = temp1.transform;
-			temp2.transform.localPosition = new Vector3( -30.0f, 35.0f, 0.0f ); 
-			temp2.layer = LayerMask.NameToLayer("UI");
+			GameObject lockObj = new GameObject();
+			UISprite uiSprite = lockObj.AddComponent<UISprite>();
+			lockObj.name = "Lock";
+			lockObj.transform.parent = ballObj.transform;
+			lockObj.transform.localPosition = new Vector3( -30.0f, 35.0f, 0.0f ); 
+			lockObj.layer = LayerMask.NameToLayer("UI");
 			uiSprite.atlas = Talmeria.Up.Singleton<DataManager>.Instance.uiAtlas;
 			uiSprite.spriteName = "icon_lock"; 
 			uiSprite.MakePixelPerfect();
@@ -1740,13 +1735,13 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 	{
 		soundOffObj.SetActive( bActive );
 
-		UIButton check = muteObj.GetComponent<UIButton>();
-		if( null != check ){
+		UIButton muteButton = muteObj.GetComponent<UIButton>();
+		if( null != muteButton ){
 			// Muting only greys the button's default colour; the button itself stays enabled.
 			if( false == bActive ){
-				check.defaultColor = Color.white;
+				muteButton.defaultColor = Color.white;
 			}else{
-				check.defaultColor = check.disabledColor;
+				muteButton.defaultColor = muteButton.disabledColor;
 			}
 		}
 	}
@@ -1763,7 +1758,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		// This local label is the menu's Nickname object. It shadows the lbNickname field, which
 		// is the label inside the set-nickname box.
 		UILabel lbNickname = NicknameObj.GetComponent<UILabel>();
-		if( (bool)lbNickname )
+		if( lbNickname )
 		{
 			lbNickname.text = string.Empty;
 			lbNickname.ProcessText();
@@ -1772,7 +1767,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 
 		UILabel lbRankValue = RankObj.transform.FindChild( "RankValue" ).GetComponent<UILabel>();
 		UILabel lbWinValue = RankObj.transform.FindChild( "WinValue" ).GetComponent<UILabel>();
-		if( (bool)lbRankValue && (bool)lbWinValue )
+		if( lbRankValue && lbWinValue )
 		{
 			lbRankValue.text = "-";
 			lbWinValue.text = "-";
@@ -1790,7 +1785,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		{
 			// The three online buttons are disabled only on the transition into offline, while
 			// NoConnectObj is still hidden.
-			if( (bool)NoConnectObj && !NoConnectObj.activeSelf ){
+			if( NoConnectObj && !NoConnectObj.activeSelf ){
 				NoConnectObj.SetActive( true );
 				
 				UIButton buttonAchievement = btAchievement.GetComponent<UIButton>();
@@ -1804,15 +1799,15 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 				buttonMatch.defaultColor = buttonMatch.disabledColor;
 			}
 
-			if( (bool)NicknameObj && NicknameObj.activeSelf ){
+			if( NicknameObj && NicknameObj.activeSelf ){
 				NicknameObj.SetActive( false );
 			}
 
-			if( (bool)RankObj && RankObj.activeSelf ){
+			if( RankObj && RankObj.activeSelf ){
 				RankObj.SetActive( false );
 			}
 		}else{
-			if( (bool)NoConnectObj && NoConnectObj.activeSelf ){
+			if( NoConnectObj && NoConnectObj.activeSelf ){
 				NoConnectObj.SetActive( false );
 			}
 
@@ -1825,7 +1820,7 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			if( id == "0" )
 				return;
 
-			if( (bool)NoConnectObj && !NoConnectObj.activeSelf && !string.IsNullOrEmpty(id) )
+			if( NoConnectObj && !NoConnectObj.activeSelf && !string.IsNullOrEmpty(id) )
 			{
 				UIButton buttonAchievement = btAchievement.GetComponent<UIButton>();
 				UIButton buttonRanking = btRanking.GetComponent<UIButton>();
@@ -1862,12 +1857,12 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 
 			// The nickname is written only while its label is hidden. A later nickname change
 			// shows only after NetworkStateUIReset, or after going offline hides the label again.
-			if( (bool)NicknameObj && !NicknameObj.activeSelf &&
+			if( NicknameObj && !NicknameObj.activeSelf &&
 			    Talmeria.Up.Singleton<HttpManager>.CheckInstance() &&
 			    Talmeria.Up.Singleton<HttpManager>.Instance.IsNickName() )
 			{
 				UILabel lbNickname = NicknameObj.GetComponent<UILabel>();
-				if( (bool)lbNickname ){
+				if( lbNickname ){
 					NicknameObj.SetActive( true );
 
 					lbNickname.text = Talmeria.Up.Singleton<HttpManager>.Instance.GetNickname();
@@ -1879,11 +1874,11 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 			// otherwise visible box.
 			if( Talmeria.Up.Singleton<HttpManager>.CheckInstance() &&
 					-1 != Talmeria.Up.Singleton<HttpManager>.Instance.GetRank() &&
-					(bool)RankObj && !RankObj.activeSelf )
+					RankObj && !RankObj.activeSelf )
 			{
 				UILabel lbRankValue = RankObj.transform.FindChild( "RankValue" ).GetComponent<UILabel>();
 				UILabel lbWinValue = RankObj.transform.FindChild( "WinValue" ).GetComponent<UILabel>();
-				if( (bool)lbRankValue && (bool)lbWinValue ){
+				if( lbRankValue && lbWinValue ){
 					RankObj.SetActive( true );
 					lbRankValue.text = Talmeria.Up.Singleton<HttpManager>.Instance.GetRank().ToString();
 					if( -1 == Talmeria.Up.Singleton<HttpManager>.Instance.GetScore() ){
@@ -1905,13 +1900,13 @@ public class MenuUIManager : Talmeria.Up.Singleton<MenuUIManager>
 		if( string.IsNullOrEmpty( name ) )
 		{
 			UITexture checkObj = btSkillChaPlayObj.transform.FindChild( "check" ).GetComponent<UITexture>();
-			if( (bool)checkObj ){
+			if( checkObj ){
 				checkObj.color = Color.white;
 			}
 
 		}else{
 			UITexture checkObj = btSkillChaPlayObj.transform.FindChild( "check" ).GetComponent<UITexture>();
-			if( (bool)checkObj ){
+			if( checkObj ){
 				checkObj.color = Color.green;
 			}
 		}
