@@ -23,8 +23,7 @@ public class AndroidVersionCheck
             // Works only on Android, where com.unity3d.player.UnityPlayer and its current activity
             // exist.
             var pi = GetPackageInfo();
-            var verName_ = pi.Get<string>("versionName");
-            verName = verName_;
+            verName = pi.Get<string>("versionName");
         }
         return verName;
     }
@@ -35,8 +34,7 @@ public class AndroidVersionCheck
     public static int GetAppVersionCode()
     {
         AndroidJavaObject pi = GetPackageInfo();
-        int verCode = pi.Get<int>("versionCode");
-        return verCode;
+        return pi.Get<int>("versionCode");
     }
 
     /// <summary>
@@ -49,8 +47,7 @@ public class AndroidVersionCheck
         AndroidJavaObject appContext = currentActivity.Call<AndroidJavaObject>("getApplicationContext");
         AndroidJavaObject pm = appContext.Call<AndroidJavaObject>("getPackageManager");
         // Flags value 0 asks the package manager for the basic PackageInfo only.
-        AndroidJavaObject pi = pm.Call<AndroidJavaObject>("getPackageInfo", appContext.Call<string>("getPackageName"), 0);
-        return pi;
+        return pm.Call<AndroidJavaObject>("getPackageInfo", appContext.Call<string>("getPackageName"), 0);
     }
 }
 }
