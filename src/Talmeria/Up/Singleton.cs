@@ -66,7 +66,7 @@ public class Singleton<T> : UpBehaviour where T : UpBehaviour
 		else
 			Destroy( instance_ );
 		
-		instance_ = null as T;
+		instance_ = null;
 		baseGameObject_ = null;
 	}
 
