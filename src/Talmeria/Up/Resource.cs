@@ -37,20 +37,17 @@ public class Resource : Singleton<Resource>
 
 	public T Load<T>( string path ) where T : UnityEngine.Object
 	{
-		T o = Resources.Load( path ) as T;
-		return o;
+		return Resources.Load( path ) as T;
 	}
 
 	public UnityEngine.Object Load( string path )
 	{
-		UnityEngine.Object o = Resources.Load( path );
-		return o;
+		return Resources.Load( path );
 	}
 
 	public UnityEngine.Object[] LoadAll( string path )
 	{
-		UnityEngine.Object[] o = Resources.LoadAll( path );
-		return o;
+		return Resources.LoadAll( path );
 	}
 
 	public void ClearShaderChanger()
