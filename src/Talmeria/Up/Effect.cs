@@ -179,12 +179,12 @@ public class Effect : Singleton<Effect>
     private IEnumerator _DestoryEffectColorOff(float s, GameObject obj)
     {
         float startTime = Time.time;
-        ParticleSystem[] tempPss = obj.GetComponentsInChildren<ParticleSystem>();
+        ParticleSystem[] particleSystems = obj.GetComponentsInChildren<ParticleSystem>();
         while (startTime + s > Time.time)
         {
-            foreach (ParticleSystem pss in tempPss)
+            foreach (ParticleSystem ps in particleSystems)
             {
-                Color color = pss.startColor;
+                Color color = ps.startColor;
                 float deltaT = Time.deltaTime;
                 // Each channel loses deltaTime per frame, so full brightness fades to black in
                 // about one second whatever s is.
@@ -193,7 +193,7 @@ public class Effect : Singleton<Effect>
                 color.b = Mathf.Max(color.b - deltaT, 0.0f);
                 color.a = Mathf.Max(color.a - deltaT, 0.0f);
 
-                pss.startColor = color;
+                ps.startColor = color;
             }
             yield return 0;
         }
