@@ -38,9 +38,9 @@ namespace Talmeria.Up {
 		{
 			GameObject anchor = new GameObject();
 			anchor.name = name;
-			UIAnchor play_add_btn_anchor = anchor.AddComponent<UIAnchor> ();
-			play_add_btn_anchor.side = side;
-			play_add_btn_anchor.uiCamera = UICamera.mainCamera;
+			UIAnchor uiAnchor = anchor.AddComponent<UIAnchor> ();
+			uiAnchor.side = side;
+			uiAnchor.uiCamera = UICamera.mainCamera;
 			anchor.transform.SetParent( parent.transform );
 		}
 
