@@ -742,8 +742,8 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
         if (null != Talmeria.Up.Singleton<GameUIManager>.Instance.challengeUI.spEndPrizeBar)
         {
             // The prize bar visibility is refreshed every frame from the current coin total, using
-            // 100 coins as the threshold.
-            if (Talmeria.Up.Singleton<FileGameData>.Instance.coin >= 100)
+            // the prize box's price as the threshold.
+            if (Talmeria.Up.Singleton<FileGameData>.Instance.coin >= GameUIManager.PrizeCoin)
             {
                 Talmeria.Up.Singleton<GameUIManager>.Instance.challengeUI.spEndPrizeBar.SetActive(true);
             }
@@ -759,7 +759,7 @@ public class GamePlayManager : Talmeria.Up.Singleton<GamePlayManager>
         
         if (Talmeria.Up.Singleton<GameUIManager>.Instance.spTimeAttackEndPrizeBar)
         {
-            if (Talmeria.Up.Singleton<FileGameData>.Instance.coin >= 100)
+            if (Talmeria.Up.Singleton<FileGameData>.Instance.coin >= GameUIManager.PrizeCoin)
             {
                 Talmeria.Up.Singleton<GameUIManager>.Instance.spTimeAttackEndPrizeBar.SetActive(true);
             }
